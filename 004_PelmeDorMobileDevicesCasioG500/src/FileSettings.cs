@@ -14,7 +14,7 @@ namespace PelmeDor.Mobile.Devices.Casio.G500
         static Dictionary<string, string> settingsDictionary = new Dictionary<string, string>();
         static bool loaded = false;
 
-        public static string SettingsFilePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\settings.txt";
+        public static string SettingsFilePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\settings.txt";
 
         public static string Get(string key)
         {

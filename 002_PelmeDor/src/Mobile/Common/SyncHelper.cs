@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Oxbow.Utilities;
 using Oxbow.Tools;
 using System.Data.SQLite;
 using PelmeDor.Synchronisation.Client;
-using Merlin.Common.Utilities;
 
 namespace PelmeDor.Mobile.Common
 {

@@ -83,9 +83,8 @@ namespace Oxbow.Tools
 			try
 			{
 				Prefix = DefaultPrefix;
-				// CodeBase is a path string on the Compact Framework, so the logs folder sits
-				// beside the executing assembly.
-				string dirAssemblyIsRunningFrom = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+				// The logs folder sits beside the executing assembly.
+				string dirAssemblyIsRunningFrom = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 				logDir = dirAssemblyIsRunningFrom + "\\logs";
 				if (!Directory.Exists(logDir))
 				{

@@ -13,7 +13,7 @@ namespace PelmeDor.Mobile.Common
     {
         private static Dictionary<string, string> settingsDictionary = new Dictionary<string, string>();
         private static bool loaded = false;
-        public static string SettingsFilePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\settings.txt";
+        public static string SettingsFilePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\settings.txt";
 
         public static string Get(string key)
         {

@@ -6,7 +6,6 @@ using System.Data.SQLite;
 using System.Data;
 using Oxbow.Tools;
 using System.Windows.Forms;
-using PelmeDor.Mobile.Common.Clock;
 using PelmeDor.Mobile.Common.Device;
 
 namespace PelmeDor.Mobile.Common.Database

@@ -1,7 +1,6 @@
 namespace PelmeDor.Mobile.Common.Device
 {
     using PelmeDor.Mobile.Common.Gps;
-    using PelmeDor.Mobile.Common.Phone;
     using PelmeDor.Mobile.Common.Printer;
     using System;
     using System.Windows.Forms;

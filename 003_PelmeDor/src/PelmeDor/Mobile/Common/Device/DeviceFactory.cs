@@ -124,9 +124,9 @@ namespace PelmeDor.Mobile.Common.Device
         /// </summary>
         private static Type GetDeviceClass(DeviceType deviceType)
         {
-            // CodeBase is the assembly's own path, so the driver DLLs must sit beside this
+            // Location is the assembly's own path, so the driver DLLs must sit beside this
             // library.
-            string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
             switch (deviceType)
             {

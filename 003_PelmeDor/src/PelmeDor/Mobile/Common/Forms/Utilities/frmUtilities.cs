@@ -6,6 +6,7 @@ namespace PelmeDor.Mobile.Common.Forms.Utilities
     using System.ComponentModel;
     using System.IO;
     using System.Windows.Forms;
+    using ApplicationContext = PelmeDor.Mobile.Common.ApplicationContext;
 
     public class frmUtilities : Form
     {
