@@ -22,7 +22,10 @@ namespace PelmeDor.Mobile.Common.Device
             CASIO_IT3000,
             CASIO_IT9000,
             BARCODEYES_PD490,
-            CASIO_G500
+            CASIO_G500,
+            CASIO_DT700,
+            CASIO_iDTRON,
+            CASIO_ITX30
         }
 
         public static string GetPlatformName()
