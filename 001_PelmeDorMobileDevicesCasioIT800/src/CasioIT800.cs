@@ -27,7 +27,7 @@ namespace PelmeDor.Mobile.Devices.Casio.IT800
         /// Connected can stay true after the link is dropped.
         /// </summary>
         bool _Connected= false;        
-        public DeviceFactory.DeviceType DeviceType { get { return DeviceFactory.DeviceType.CasioIT800; } }
+        public DeviceFactory.DeviceType DeviceType { get { return DeviceFactory.DeviceType.CASIO_IT800; } }
 
         #region IDevice Members
         /// <summary>

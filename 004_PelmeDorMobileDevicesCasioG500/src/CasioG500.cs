@@ -25,7 +25,7 @@ namespace PelmeDor.Mobile.Devices.Casio.G500
         {
             get
             {
-                return DeviceFactory.DeviceType.CasioG500;
+                return DeviceFactory.DeviceType.CASIO_G500;
             }
         }
 

@@ -5,6 +5,7 @@ using PelmeDor.Mobile.Common.Network;
 using PelmeDor.Mobile.Common.Gps;
 using PelmeDor.Mobile.Common.Printer;
 using MobileCommon.Phone;
+using PelmeDor.Mobile.Devices.Casio.Common;
 
 namespace PelmeDor.Mobile.Devices.CasioDTX30
 {
@@ -21,7 +22,7 @@ namespace PelmeDor.Mobile.Devices.CasioDTX30
 		bool _Connected = false;
 		
 		public PelmeDor.Mobile.Common.Device.DeviceFactory.DeviceType DeviceType {
-			get { return DeviceType.CASIO_DTX30; }
+			get { return DeviceFactory.DeviceType.CASIO_DTX30; }
 		}
 		
 		

@@ -141,10 +141,10 @@ namespace PelmeDor.Mobile.WasteAnalyser
             sqls.Add("INSERT INTO WasteAnalyserComponent VALUES (10,'KITCHENAPP','Kitchen Appliance',1,0)");
 
             // Tickets
-            sqls.Add("INSERT INTO WasteAnalyserTicket VALUES (1,0,12345,'2011-09-02 15:10:19','OUT1','Outlet1','LOC1','Location1','N385EFR','Product1','6 YARD SKIP','648','','','',null,null,0)");
-            sqls.Add("INSERT INTO WasteAnalyserTicket VALUES (2,0,12346,'2011-09-02 15:10:58','OUT1','Outlet1','LOC1','Location1','N385EFR','Product1','6 YARD SKIP','882','','','',null,null,0)");
-            sqls.Add("INSERT INTO WasteAnalyserTicket VALUES (3,0,12385,'2011-09-02 15:32:11','OUT1','Outlet1','LOC1','Location1','K1XGS','Product1','6 YARD SKIP','1124','','','',null,null,0)");
-            sqls.Add("INSERT INTO WasteAnalyserTicket VALUES (4,0,12397,'2011-09-02 16:04:25','OUT1','Outlet1','LOC1','Location1','HY06GUG','Product1','6 YARD SKIP','2138','','','',null,null,0)");
+            sqls.Add("INSERT INTO WasteAnalyserTicket VALUES (1,0,12345,'2011-09-02 15:10:19','OUT1','Outlet1','LOC1','Location1','N385EFR','Product1','6 YARD SKIP','648','','','',null,null,0,'','15:10:19',0)");
+            sqls.Add("INSERT INTO WasteAnalyserTicket VALUES (2,0,12346,'2011-09-02 15:10:58','OUT1','Outlet1','LOC1','Location1','N385EFR','Product1','6 YARD SKIP','882','','','',null,null,0,'','15:10:58',0)");
+            sqls.Add("INSERT INTO WasteAnalyserTicket VALUES (3,0,12385,'2011-09-02 15:32:11','OUT1','Outlet1','LOC1','Location1','K1XGS','Product1','6 YARD SKIP','1124','','','',null,null,0,'','15:32:11',0)");
+            sqls.Add("INSERT INTO WasteAnalyserTicket VALUES (4,0,12397,'2011-09-02 16:04:25','OUT1','Outlet1','LOC1','Location1','HY06GUG','Product1','6 YARD SKIP','2138','','','',null,null,0,'','16:04:25',0)");
 
             // Users
             sqls.Add("INSERT INTO WasteAnalyserUser VALUES (1,'ALEXM','1234','Alex Morgan',0)");

@@ -2,14 +2,17 @@ using System;
 using Calib.WANGPRSLibNet;
 using Calib.WANGPRSLibNet.Def;
 using System.Runtime.InteropServices;
+using System.IO.Ports;
+using MobileCommon.Network;
+using PelmeDor.Mobile.Common;
 
-namespace PelmeDor.Mobile.Devices.CasioDTX30
+namespace PelmeDor.Mobile.Devices.Casio.Common
 {
 	/// <summary>
 	/// Wraps the WAN module power, SIM unlock and RAS dial-up calls; the connection handle is
 	/// static, so only one GPRS connection is tracked per process.
 	/// </summary>
-	class GprsHelper
+	public class GprsHelper
 	{
 		/// <summary>
 		/// Set by ConnectGprs and cleared only after a clean disconnect; DisconnectGprs does
@@ -130,6 +133,32 @@ namespace PelmeDor.Mobile.Devices.CasioDTX30
 				Api.WanSimDeinitialize(hAPI);
 			}
 			return nRet;
+		}
+
+		/// <summary>
+		/// True when RasValidateEntryName reports that an entry of this name already exists.
+		/// </summary>
+		public static bool CheckRasEntryExists(string g_RasEntryName)
+		{
+			return RasValidateEntryName(IntPtr.Zero, g_RasEntryName) == ERROR_ALREADY_EXISTS;
+		}
+
+		/// <summary>
+		/// Reads the SIM's IMSI on the WAN module's AT port (setting ModemPort); empty when it
+		/// cannot be read.
+		/// </summary>
+		public static string GetIMSI()
+		{
+			try
+			{
+				ATModem modem = new ATModem(new SerialPort(ATModem.GetPortName(FileSettings.Get("ModemPort"))));
+				try { return modem.GetIMSI(); }
+				finally { modem.Close(); }
+			}
+			catch
+			{
+				return "";
+			}
 		}
 
 		/// <summary>

@@ -1,6 +1,6 @@
 using PelmeDor.Mobile.Common.Device;
 
-namespace PelmeDor.Mobile.Devices.CasioDTX30
+namespace PelmeDor.Mobile.Devices.Casio.Common
 {
     public class DeviceHelper
     {
@@ -27,7 +27,7 @@ namespace PelmeDor.Mobile.Devices.CasioDTX30
 					return DeviceFactory.DeviceType.CASIO_ITX30;
 
 			}
-            return DeviceFactory.DeviceType.UNDEFINED;
+            return DeviceFactory.DeviceType.UNKNOWN;
         }
         
         public static void SetWLANState(bool enable)
