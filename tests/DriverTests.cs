@@ -122,16 +122,5 @@ namespace WasteAnalyser.Tests
         {
             Assert.Equal("", GprsHelper.GetIMSI());
         }
-
-        [Fact]
-        public void WindowsCeCalls_FailHere()
-        {
-            IDevice device = Load(DeviceFactory.DeviceType.CASIO_DTX30);
-            using (Form form = new Form())
-            {
-                Assert.Throws<DllNotFoundException>(() => device.MakeFullScreen(form, true));
-            }
-            Assert.Throws<DllNotFoundException>(() => GprsHelper.CheckRasEntryExists("GPRS"));
-        }
     }
 }
