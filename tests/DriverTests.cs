@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Xunit;
 using PelmeDor.Mobile.Common.Device;
 using PelmeDor.Mobile.Devices.Casio.Common;
-using Wan = Calib.WANGPRSLibNet.Api;
 
 namespace WasteAnalyser.Tests
 {
@@ -107,8 +106,7 @@ namespace WasteAnalyser.Tests
             Assert.False(GprsHelper.ConnectGprs("NoSuchEntry", "web", "web"));
             Assert.False(GprsHelper.DisconnectGprs());
 
-            // The entry CreateRasEntry stores once coredll has checked the name.
-            Assert.Equal(0, Wan.WanSetRasSetting("DriverTests", "*99#", "internet"));
+            Assert.True(GprsHelper.CreateRasEntry("DriverTests", "internet", "*99#"));
             Assert.True(GprsHelper.ConnectGprs("DriverTests", "web", "web"));
             Assert.True(GprsHelper.DisconnectGprs());
             Assert.False(GprsHelper.DisconnectGprs());

@@ -48,6 +48,7 @@ using Oxbow.Tools;
         /// A class rather than a struct, so the P/Invoke passes it by reference and SipGetInfo
         /// fills this instance. The field order must match the native layout.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         public class SIPINFO
         {
             public int cbSize;

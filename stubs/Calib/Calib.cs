@@ -1,10 +1,14 @@
 // Stand-in for Casio's device libraries SystemLibNet (auto power-off, device id, LEDs, soft
 // reset, input mode, Fn keys, WLAN, model name) and WANGPRSLibNet (WAN module power, SIM lock,
 // GPRS dial-up entries and connections). The device's state is held in memory in this process,
-// so what a driver sets it reads back. The device id is the machine's name, the model is the
-// DT-X30's, and a soft reset ends this process. Return codes: 0 is success.
+// so what a driver sets it reads back; only the dial-up entries are kept in the phonebook file
+// RasBook.txt beside this assembly, one "name<TAB>telephone<TAB>APN" line each, which the Windows
+// CE stand-in's RasValidateEntryName and RasDeleteEntry read. The device id is the machine's
+// name, the model is the DT-X30's, and a soft reset ends this process. Return codes: 0 is success.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Calib.WANGPRSLibNet.Def;
 
 namespace Calib.SystemLibNet
@@ -102,7 +106,17 @@ namespace Calib.WANGPRSLibNet
         private static int lastHandle;
         private static readonly HashSet<IntPtr> simHandles = new HashSet<IntPtr>();
         private static readonly HashSet<IntPtr> connections = new HashSet<IntPtr>();
-        private static readonly Dictionary<string, string[]> rasEntries = new Dictionary<string, string[]>();
+        private static readonly string rasBook = Path.Combine(Path.GetDirectoryName(typeof(Api).Assembly.Location), "RasBook.txt");
+
+        private static string[] RasEntries()
+        {
+            return File.Exists(rasBook) ? File.ReadAllLines(rasBook) : new string[0];
+        }
+
+        private static bool IsRasEntry(string line, string entryName)
+        {
+            return line.Split('\t')[0] == entryName;
+        }
 
         /// <summary>Powering the module off drops its connections.</summary>
         public static int WanSetPowerStatus(PowerStatus status)
@@ -150,7 +164,9 @@ namespace Calib.WANGPRSLibNet
         {
             if (string.IsNullOrEmpty(entryName))
                 return BADPARAM;
-            rasEntries[entryName] = new[] { tel, apn };
+            List<string> lines = RasEntries().Where(line => !IsRasEntry(line, entryName)).ToList();
+            lines.Add(entryName + "\t" + tel + "\t" + apn);
+            File.WriteAllLines(rasBook, lines);
             return SUCCESS;
         }
 
@@ -161,7 +177,7 @@ namespace Calib.WANGPRSLibNet
             connection = IntPtr.Zero;
             if (!powered)
                 return MODULE_NOT_READY;
-            if (!rasEntries.ContainsKey(dialParams.EntryName))
+            if (!RasEntries().Any(line => IsRasEntry(line, dialParams.EntryName)))
                 return FAIL;
             connection = new IntPtr(++lastHandle);
             connections.Add(connection);

@@ -1,9 +1,12 @@
 // Stand-in for the OpenNETCF Smart Device Framework: the Windows CE calls the project makes
 // (OS version, device identity, power, clock and time zone, RAS phonebook), answered from this
 // machine. The device clock and time zone are held in memory as an offset from the machine's
-// clock; the machine's own clock is never set.
+// clock; the machine's own clock is never set. The RAS phonebook is the file RasBook.txt beside
+// this assembly, which the Calib and Windows CE stand-ins write.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -189,7 +192,7 @@ namespace OpenNETCF.WindowsCE
 namespace OpenNETCF.Net
 {
     /// <summary>
-    /// The device's RAS phonebook, held in memory; this machine has no dial-up entries.
+    /// The device's RAS phonebook, one "name<TAB>telephone<TAB>APN" line an entry.
     /// </summary>
     public static class Ras
     {
@@ -198,14 +201,15 @@ namespace OpenNETCF.Net
 
     public class RasEntryCollection
     {
-        private readonly Dictionary<string, RasEntry> entries = new Dictionary<string, RasEntry>();
+        private readonly string rasBook = Path.Combine(Path.GetDirectoryName(typeof(Ras).Assembly.Location), "RasBook.txt");
 
+        /// <summary>The entry of this name, or null when the phonebook has none.</summary>
         public RasEntry this[string name]
         {
             get
             {
-                RasEntry entry;
-                return entries.TryGetValue(name, out entry) ? entry : null;
+                bool found = File.Exists(rasBook) && File.ReadAllLines(rasBook).Any(line => line.Split('\t')[0] == name);
+                return found ? new RasEntry() : null;
             }
         }
     }

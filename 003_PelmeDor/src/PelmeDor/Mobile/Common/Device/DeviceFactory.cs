@@ -165,12 +165,12 @@ namespace PelmeDor.Mobile.Common.Device
                     }
                 case DeviceType.CASIO_DTX30:
                     {
-                        Assembly assemblyCasio = Assembly.LoadFrom(appPath + @"\CasioDTX30.dll");
+                        Assembly assemblyCasio = Assembly.LoadFrom(Path.Combine(appPath, "CasioDTX30.dll"));
                         return assemblyCasio.GetType("PelmeDor.Mobile.Devices.CasioDTX30.CasioDTX30");
                     }
                 case DeviceType.CASIO_IT800:
                     {
-                        Assembly assemblyCasio = Assembly.LoadFrom(appPath + @"\CasioIT800.dll");
+                        Assembly assemblyCasio = Assembly.LoadFrom(Path.Combine(appPath, "CasioIT800.dll"));
                         return assemblyCasio.GetType("PelmeDor.Mobile.Devices.Casio.IT800.CasioIT800");
                     }
                 case DeviceType.CASIO_IT3000:
@@ -190,7 +190,7 @@ namespace PelmeDor.Mobile.Common.Device
                     }
                 case DeviceType.CASIO_G500:
                     {
-                        Assembly assemblyCasio = Assembly.LoadFrom(appPath + @"\CasioG500.dll");
+                        Assembly assemblyCasio = Assembly.LoadFrom(Path.Combine(appPath, "CasioG500.dll"));
                         return assemblyCasio.GetType("PelmeDor.Mobile.Devices.Casio.G500.CasioG500");
                     }
             }

@@ -7,6 +7,7 @@ namespace PelmeDor.Mobile.Common.Power
     /// A class, so it is marshalled by reference; the field order and types must match the native
     /// struct.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
     public class SYSTEM_POWER_STATUS_EX
     {
         public byte ACLineStatus;
