@@ -25,7 +25,11 @@ namespace PelmeDor.Mobile.WasteAnalyser
         static void Main()
         {
             Start();
+            // Under Mono, Application.Exit in a dialog's loop (Utilities, Exit Application) ends only
+            // that loop; the program ends once its last form has closed.
+            Application.Idle += delegate { if (Application.OpenForms.Count == 0) Application.ExitThread(); };
             Application.Run();
+            Device.DeInitialise();
         }
 
         /// <summary>
