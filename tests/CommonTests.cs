@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using OpenNETCF.WindowsCE;
@@ -139,6 +140,41 @@ namespace WasteAnalyser.Tests
             SystemTimeHelper.SetLocalTime(new DateTime(2011, 6, 1));
             Assert.InRange((DateTimeHelper.LocalTime - before).TotalSeconds, 0, 5);
             SQLiteDatabaseHelper.CloseConnection();
+        }
+
+        [Fact]
+        public void UpdateSystemTimeFromNtpTimeServer_SetsTheClockFromTheSettingsServer()
+        {
+            FileSettings.Set("NtpServer", "127.0.0.1");
+            DateTimeHelper.SystemTime = DateTime.UtcNow.AddHours(1);
+            try
+            {
+                // No server answers: the clock keeps its time.
+                Assert.False(SystemTimeHelper.UpdateSystemTimeFromNtpTimeServer());
+                Assert.InRange((DateTimeHelper.SystemTime - DateTime.UtcNow).TotalMinutes, 59, 61);
+
+                string exe = Path.Combine(Path.GetDirectoryName(typeof(CommonTests).Assembly.Location), "NtpServer.exe");
+                ProcessStartInfo startInfo = new ProcessStartInfo("mono", "\"" + exe + "\" 127.0.0.1");
+                startInfo.UseShellExecute = false;
+                startInfo.RedirectStandardOutput = true;
+                using (Process server = Process.Start(startInfo))
+                {
+                    try
+                    {
+                        Assert.StartsWith("Listening", server.StandardOutput.ReadLine());
+                        Assert.True(SystemTimeHelper.UpdateSystemTimeFromNtpTimeServer());
+                        Assert.InRange((DateTimeHelper.SystemTime - DateTime.UtcNow).TotalSeconds, -2, 0);
+                    }
+                    finally
+                    {
+                        server.Kill();
+                    }
+                }
+            }
+            finally
+            {
+                DateTimeHelper.SystemTime = DateTime.UtcNow;
+            }
         }
 
         [Fact]

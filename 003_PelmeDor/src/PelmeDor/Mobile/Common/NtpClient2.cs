@@ -12,8 +12,10 @@ namespace PelmeDor.Mobile.Common
     {
         public static DateTime? GetNTPTime()
         {
-            // Uses a 10 second timeout, polled in 50 ms steps.
-            return GetNTPTime("pool.ntp.org", 10000);
+            // Asks the server of setting NtpServer, else pool.ntp.org, with a 10 second timeout,
+            // polled in 50 ms steps.
+            string ntpServer = FileSettings.Get("NtpServer");
+            return GetNTPTime(string.IsNullOrEmpty(ntpServer) ? "pool.ntp.org" : ntpServer, 10000);
         }
 
         public static DateTime? GetNTPTime(string ntpServer, int timeout)
@@ -69,7 +71,7 @@ namespace PelmeDor.Mobile.Common
                 /* Offset to get to the "Transmit Timestamp" field (time at which the reply 
                         * departed the server for the client, in 64-bit timestamp format."
                         Get the seconds part */
-                ulong intPart = (ulong)BitConverter.ToUInt32(new byte[] { (byte)(returnBuffer[35] & 0x7F), returnBuffer[34], returnBuffer[33], returnBuffer[32] }, 0);
+                ulong intPart = (ulong)BitConverter.ToUInt32(new byte[] { returnBuffer[35], returnBuffer[34], returnBuffer[33], returnBuffer[32] }, 0);
 
                 //Return a DateTime
                 return new DateTime(1900, 1, 1).AddSeconds(intPart);
