@@ -79,6 +79,31 @@ namespace WasteAnalyser.Tests
             Assert.True(SQLiteDatabaseHelper.VerifyDatabaseOk(out report));
             Assert.Equal("ok", report);
 
+            // Dates are stored as SQLite reads them whatever the culture's time separator.
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fi-FI");
+            try
+            {
+                Assert.Equal("2015-06-01 13:05:09", SQLiteDatabaseHelper.FormatDateTime(new DateTime(2015, 6, 1, 13, 5, 9)));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            // A damaged index page is reported, not passed as healthy.
+            SQLiteDatabaseHelper.ExecuteNonQuery("INSERT INTO Trip VALUES (6, 'AB12CDF'), (7, 'AB12CDG')", con);
+            long indexPage = Convert.ToInt64(SQLiteDatabaseHelper.ExecuteDataTable("SELECT rootpage FROM sqlite_master WHERE name = 'IX_Trip_Vehicle_Id'", con).Rows[0][0]);
+            long pageSize = Convert.ToInt64(SQLiteDatabaseHelper.ExecuteDataTable("PRAGMA page_size", con).Rows[0][0]);
+            SQLiteDatabaseHelper.CloseConnection();
+            byte[] file = File.ReadAllBytes(databaseInfo.DatabaseFilename);
+            string page = System.Text.Encoding.ASCII.GetString(file, (int)((indexPage - 1) * pageSize), (int)pageSize);
+            file[(indexPage - 1) * pageSize + page.IndexOf("XY99ZZZ") + 6] = (byte)'Y';
+            File.WriteAllBytes(databaseInfo.DatabaseFilename, file);
+            con = SQLiteDatabaseHelper.GetConnection();
+            Assert.False(SQLiteDatabaseHelper.VerifyDatabaseOk(out report));
+            Assert.NotEqual("ok", report);
+
             Assert.True(SQLiteDatabaseHelper.DeleteDatabase(databaseInfo.DatabaseFilename, con));
             Assert.False(SQLiteDatabaseHelper.DatabaseExists(databaseInfo));
             SQLiteDatabaseHelper.CloseConnection();
@@ -101,9 +126,10 @@ namespace WasteAnalyser.Tests
             Assert.Equal(2, saved.Count);
             Assert.Equal("secret", saved["ExitPassword"]);
 
-            // A key written twice makes the file unreadable.
+            // A key written twice takes its last value.
             File.AppendAllText(FileSettings.SettingsFilePath, "ExitPassword=again\n");
-            Assert.Throws<ArgumentException>(() => FileSettings.Load());
+            FileSettings.Load();
+            Assert.Equal("again", FileSettings.Get("ExitPassword"));
         }
 
         [Fact]
@@ -117,6 +143,12 @@ namespace WasteAnalyser.Tests
             Assert.Equal(Path.GetDirectoryName(typeof(TextLogger).Assembly.Location), Path.GetDirectoryName(Path.GetDirectoryName(logPath)));
             Assert.Equal(string.Format("FleetEye-{0:yyMMdd}.txt", DateTime.Now), Path.GetFileName(logPath));
             Assert.Contains(message, File.ReadAllText(logPath));
+
+            // The last log, as read for sending, keeps its lines.
+            TextLogger.Log("{0}", "next line");
+            string lastLogFile;
+            bool tooLarge;
+            Assert.Matches(message + "\r?\n.* next line", TextLogger.ReadLastNonEmptyLogFile(out lastLogFile, out tooLarge));
         }
 
         [Fact]
@@ -135,9 +167,9 @@ namespace WasteAnalyser.Tests
             SystemTimeHelper.LoadSystemTime();
             Assert.InRange((DateTimeHelper.SystemTime - saved.Value).TotalSeconds, 0, 5);
 
-            // A local time before 2012 is refused and the clock keeps its time.
+            // A local time before 2011 is refused and the clock keeps its time.
             DateTime before = DateTimeHelper.LocalTime;
-            SystemTimeHelper.SetLocalTime(new DateTime(2011, 6, 1));
+            SystemTimeHelper.SetLocalTime(new DateTime(2010, 6, 1));
             Assert.InRange((DateTimeHelper.LocalTime - before).TotalSeconds, 0, 5);
             SQLiteDatabaseHelper.CloseConnection();
         }
@@ -243,6 +275,12 @@ namespace WasteAnalyser.Tests
                 Assert.False(progress.Visible);
                 Assert.Equal("C", TestHelpers.Find<Label>(statusBar, "lblConnected").Text);
 
+                // The next synchronisation's bar starts again from zero.
+                ApplicationContext.Context.OnCommunicationChanged(ApplicationContext.CommuicationEventStates.BeforeSynchronisation, false);
+                ApplicationContext.Context.OnCommunicationChanged(ApplicationContext.CommuicationEventStates.SyncUpdate, false);
+                Assert.Equal(1, progress.Value);
+                ApplicationContext.Context.OnCommunicationChanged(ApplicationContext.CommuicationEventStates.AfterSynchronisation, false);
+
                 statusBar.Closing();
                 ApplicationContext.Context.GetPendingCount = null;
             }
@@ -339,6 +377,25 @@ namespace WasteAnalyser.Tests
                     TestHelpers.Find<TextBox>(shown, "txtPassword").Text = "exit";
                     TestHelpers.Click(shown, "btnOK");
                 }, () => result = form.ShowDialog());
+                Assert.Equal(DialogResult.OK, result);
+            }
+        }
+
+        [Fact]
+        public void VirtualKeyboard_TypesIntoTheControlAndClearKeepsItOpen()
+        {
+            using (TextBox text = new TextBox())
+            {
+                DialogResult result = DialogResult.None;
+                TestHelpers.OnModal<PelmeDor.Mobile.Common.Input.VirtualKeyboard>(keyboard =>
+                {
+                    TestHelpers.Click(keyboard, "Q_Button");
+                    Assert.Equal("Q", text.Text);
+                    TestHelpers.Click(keyboard, "clearButton");
+                    Assert.Equal("", text.Text);
+                    Assert.Equal(DialogResult.None, keyboard.DialogResult);
+                    TestHelpers.Click(keyboard, "doneButton");
+                }, () => result = PelmeDor.Mobile.Common.Input.VirtualKeyboard.ShowKeyboard(text, false, 0, 0, 240, 160));
                 Assert.Equal(DialogResult.OK, result);
             }
         }

@@ -1,5 +1,11 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using PelmeDor.Mobile.Common.Device;
@@ -74,6 +80,11 @@ namespace WasteAnalyser.Tests
             using (Form form = new Form())
             {
                 form.Location = new Point(30, 40);
+                // Turning full screen off leaves the form as it is.
+                device.MakeFullScreen(form, false);
+                Assert.Equal(FormBorderStyle.Sizable, form.FormBorderStyle);
+                Assert.Equal(new Point(30, 40), form.Location);
+
                 device.MakeFullScreen(form, true);
 
                 Assert.Equal(FormBorderStyle.None, form.FormBorderStyle);
@@ -93,6 +104,69 @@ namespace WasteAnalyser.Tests
             Assert.True(device.GetWLANState());
         }
 
+        /// <summary>
+        /// Connect tests the link with a web request; this machine's "internet" is a proxy on
+        /// 127.0.0.1 that answers every request while linkUp is set and drops it otherwise.
+        /// </summary>
+        [Fact]
+        public void DTX30_ConnectTestsTheLinkAndDialsWhenItIsDown()
+        {
+            IDevice device = Load(DeviceFactory.DeviceType.CASIO_DTX30);
+            bool linkUp = true;
+            TcpListener web = new TcpListener(IPAddress.Loopback, 0);
+            web.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        using (TcpClient client = web.AcceptTcpClient())
+                        using (NetworkStream stream = client.GetStream())
+                        {
+                            StreamReader reader = new StreamReader(stream);
+                            while (!string.IsNullOrEmpty(reader.ReadLine()))
+                            {
+                            }
+                            if (linkUp)
+                            {
+                                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                                stream.Write(answer, 0, answer.Length);
+                            }
+                        }
+                    }
+                }
+                catch (SocketException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)web.LocalEndpoint).Port + "/");
+            try
+            {
+                Assert.True(device.Connect());
+                Assert.True(device.Connected);
+                device.Disconnect();
+                Assert.False(device.Connected);
+
+                // Connected earlier, then the link dropped: Connect dials GPRS again and waits
+                // for the link to come back.
+                Assert.True(device.Connect());
+                linkUp = false;
+                using (new System.Threading.Timer(state => linkUp = true, null, 1000, Timeout.Infinite))
+                {
+                    Assert.True(device.Connect());
+                }
+                Assert.True(GprsHelper.DisconnectGprs());
+                device.Disconnect();
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+                web.Stop();
+            }
+        }
+
         [Fact]
         public void DeviceHelper_MapsTheModelToItsDeviceType()
         {
@@ -110,6 +184,11 @@ namespace WasteAnalyser.Tests
             Assert.True(GprsHelper.ConnectGprs("DriverTests", "web", "web"));
             Assert.True(GprsHelper.DisconnectGprs());
             Assert.False(GprsHelper.DisconnectGprs());
+
+            // The SIM is unlocked already; its handle is given back all the same.
+            FieldInfo simHandles = typeof(Calib.WANGPRSLibNet.Api).GetField("simHandles", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.True(GprsHelper.UnlockSim("0000"));
+            Assert.Empty((System.Collections.IEnumerable)simHandles.GetValue(null));
 
             Assert.True(GprsHelper.TurnOffWanModule());
             Assert.False(GprsHelper.ConnectGprs("DriverTests", "web", "web"));

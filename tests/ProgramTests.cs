@@ -113,6 +113,10 @@ namespace WasteAnalyser.Tests
             TestHelpers.Click(Open<frmMainMenu>(), "btnLogOut");
             Assert.Null(Program.CurrentWasteAnalyserUser);
             Assert.True(Open<frmLogin>().Visible);
+
+            // A user the server has since deleted no longer logs in.
+            SQLiteDatabaseHelper.ExecuteNonQuery("UPDATE WasteAnalyserUser SET Deleted = 1 WHERE Username = 'SAMP'", SQLiteDatabaseHelper.GetConnection());
+            Assert.False(WasteAnalyserUserHelper.Authenticate("SAMP", "1234"));
         }
 
         [Fact]
@@ -145,6 +149,11 @@ namespace WasteAnalyser.Tests
             ListView tickets = TestHelpers.Find<ListView>(select, "lvTickets");
             Assert.Equal(new[] { "LATE", "EARLY" }, tickets.Items.Cast<ListViewItem>().Select(i => i.Text));
             Assert.Equal("13:00", tickets.Items[0].SubItems[1].Text);
+            // With no ticket to remember, the first row is the highlighted one that Next opens.
+            Assert.Equal(System.Drawing.SystemColors.Highlight, tickets.Items[0].BackColor);
+            // A NULL Completed is pending in the vehicle lists too.
+            Assert.Equal(new[] { "EARLY", "LATE" }, WasteAnalyserTicketHelper.GetVehiclesAtLocationWithPendingTickets("LOC2", DateTime.Now));
+            Assert.Equal("102", WasteAnalyserTicketHelper.GetPendingTicketsForVehicle("LATE", DateTime.Now).Single().TicketNumber);
 
             RaiseEvent(select, "OnKeyDown", new KeyEventArgs(Keys.Down));
             TestHelpers.Click(select, "btnNext");

@@ -193,6 +193,72 @@ namespace WasteAnalyser.Tests
             Assert.False(syncManager.IsBusy);
         }
 
+        /// <summary>
+        /// A server that stores nothing: every uploaded record comes back as not accepted.
+        /// </summary>
+        [Fact]
+        public void Synchronise_EndsWhenTheServerAcceptsNoneOfAFullBatch()
+        {
+            TcpListener freePort = new TcpListener(IPAddress.Loopback, 0);
+            freePort.Start();
+            string url = string.Format("http://127.0.0.1:{0}/", ((IPEndPoint)freePort.LocalEndpoint).Port);
+            freePort.Stop();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            int uploads = 0;
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = listener.GetContext();
+                        System.Xml.XmlDocument envelope = new System.Xml.XmlDocument();
+                        envelope.Load(context.Request.InputStream);
+                        byte[] requestBytes = Convert.FromBase64String(envelope.GetElementsByTagName("requestData")[0].InnerText);
+                        SyncRequest request = (SyncRequest)SerialisationHelper.DecompressAndDeserialiseFromXml(requestBytes, new System.Xml.Serialization.XmlSerializer(typeof(SyncRequest)));
+
+                        SyncResponse response = new SyncResponse();
+                        response.UploadResponse = new SyncUploadResponse();
+                        response.UploadResponse.TableChangeResults = new List<SyncTableChangeResult>();
+                        response.DownloadResponse = new SyncDownloadResponse();
+                        response.DownloadResponse.ServerChanges = new List<SyncTable>();
+                        foreach (SyncTable table in request.UploadRequest != null ? request.UploadRequest.ClientChanges : new List<SyncTable>())
+                        {
+                            uploads++;
+                            SyncTableChangeResult tableResult = new SyncTableChangeResult();
+                            tableResult.EntityName = table.EntityName;
+                            tableResult.RecordChangeResults.AddRange(table.Records.Select(r => new SyncRecordChangeResult { ClientId = r.ClientId, ServerId = r.ServerId, Success = false }));
+                            response.UploadResponse.TableChangeResults.Add(tableResult);
+                        }
+                        string result = Convert.ToBase64String(SerialisationHelper.SerialiseAsXmlAndCompress(response, new System.Xml.Serialization.XmlSerializer(typeof(SyncResponse))));
+                        byte[] answer = System.Text.Encoding.UTF8.GetBytes("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><ProcessRequestResponse xmlns=\"http://tempuri.org/\"><ProcessRequestResult>" + result + "</ProcessRequestResult></ProcessRequestResponse></soap:Body></soap:Envelope>");
+                        context.Response.ContentType = "text/xml; charset=utf-8";
+                        context.Response.OutputStream.Write(answer, 0, answer.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (HttpListenerException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                SQLiteDatabaseHelper.ExecuteNonQuery("INSERT INTO WasteAnalyserTicket (Id, IsDirty, WasteAllocation, Deleted) VALUES (-1, 1, 'SOIL$100', 0)", con);
+                SyncManager syncManager = NewSyncManager(url + "SyncService.asmx");
+                syncManager.UploadBatchSize = 1;
+
+                Assert.Null(Synchronise(syncManager));
+                Assert.Equal(1, uploads);
+                Assert.Equal(1, Synchronisers.Pending());
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
+
         [Fact]
         public void UpdateCheck_FollowsTheServersVersion()
         {

@@ -201,6 +201,7 @@ namespace PelmeDor.Mobile.Devices.Casio.IT800
         public void Disconnect()
         {
             GprsHelper.DisconnectGprs();            
+            _Connected = false;
         }
 
         public bool PhoneEnabled
@@ -255,9 +256,13 @@ namespace PelmeDor.Mobile.Devices.Casio.IT800
         /// </summary>
         public void MakeFullScreen(Form f, bool bEnable)
         {
-            f.FormBorderStyle = FormBorderStyle.None;
-            f.Location = new System.Drawing.Point(0, 0);
-            f.Size = new System.Drawing.Size(480, 640);
+            // False leaves the form as it is.
+            if (bEnable)
+            {
+                f.FormBorderStyle = FormBorderStyle.None;
+                f.Location = new System.Drawing.Point(0, 0);
+                f.Size = new System.Drawing.Size(480, 640);
+            }
         }
 
         public int ScreenWidth { get { return 480; } }

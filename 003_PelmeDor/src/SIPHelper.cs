@@ -15,8 +15,10 @@ using Oxbow.Tools;
         {
             SIPINFO info = new SIPINFO();
             // Reads the current state first so that the fields not changed here are written back
-            // as they were. Only top and left move; right and bottom are left unchanged.
+            // as they were. The panel moves and keeps its size: right and bottom move with it.
             SipGetInfo(info);
+            info.rcSipRect.right += left - info.rcSipRect.left;
+            info.rcSipRect.bottom += top - info.rcSipRect.top;
             info.rcSipRect.top = top;  // top
             info.rcSipRect.left = left; // left
             SipSetInfo(info);                

@@ -247,6 +247,7 @@ namespace PelmeDor.Mobile.Devices.Casio.G500
         public void Disconnect()
         {
             GprsHelper.DisconnectGprs();
+            _Connected = false;
         }
 
         public bool PhoneEnabled
@@ -325,14 +326,18 @@ namespace PelmeDor.Mobile.Devices.Casio.G500
         }
 
         /// <summary>
-        /// Fills the 480x800 panel that ScreenWidth and ScreenHeight report.
+        /// Fills the 480x800 panel that ScreenWidth and ScreenHeight report; false leaves the form
+        /// as it is.
         /// </summary>
         public void MakeFullScreen(Form f, bool bEnable)
         {
-            f.FormBorderStyle = FormBorderStyle.None;
+            if (bEnable)
+            {
+                f.FormBorderStyle = FormBorderStyle.None;
 
-            f.Location = new System.Drawing.Point(0, 0);
-            f.Size = new System.Drawing.Size(480, 800);
+                f.Location = new System.Drawing.Point(0, 0);
+                f.Size = new System.Drawing.Size(480, 800);
+            }
         }
 
         public int ScreenWidth

@@ -102,8 +102,8 @@ namespace PelmeDor.Mobile.Devices.Casio.G500
                     {
                         string key = line.Substring(0, seperatorIndex);
                         string value = line.Substring(seperatorIndex + 1);
-                        // A repeated key makes Add throw, so the whole file fails to load.
-                        dictionary.Add(key, value);
+                        // A repeated key takes the value of its last line.
+                        dictionary[key] = value;
                     }
                 }
             }

@@ -117,9 +117,7 @@ namespace PelmeDor.Mobile.Devices.Casio.Common
 			}
 			else if (psLStatus == SimLockStatus.SIM_UNLOCK)
 			{
-				// This early return leaves WanSimDeinitialize uncalled for the handle opened
-				// above.
-				return true;
+				nRet = true;
 			}
 			else
 			{

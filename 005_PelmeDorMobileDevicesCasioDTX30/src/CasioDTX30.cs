@@ -146,8 +146,8 @@ namespace PelmeDor.Mobile.Devices.CasioDTX30
 			// set connection LED - trying to connect
 			Calib.SystemLibNet.Api.SysSetLED(2, 512, 2, 2);
 			
-			// Returns early with a green LED when _Connected is already set after this test.
-			ConnectionHelper.TestConnection();
+			// Returns early with a green LED when this test finds a connection.
+			_Connected = ConnectionHelper.TestConnection();
 			
 			if(_Connected)
 			{
@@ -219,6 +219,7 @@ namespace PelmeDor.Mobile.Devices.CasioDTX30
 		{
 			GprsHelper.DisconnectGprs();
 			GprsHelper.TurnOffWanModule();
+			_Connected = false;
 			
 			SetWWANLEDControl(true);
 		}

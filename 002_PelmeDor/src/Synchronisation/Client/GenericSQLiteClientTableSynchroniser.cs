@@ -225,6 +225,7 @@ namespace PelmeDor.Synchronisation.Client
                         }
                       
                         cmd.ExecuteNonQuery();
+                        cmd.Dispose();
                         System.Threading.Thread.Sleep(5);
 
                         //Indicate that this particular record was successfully processed

@@ -72,9 +72,13 @@ namespace PelmeDor.Synchronisation.Client
         {
             try
             {
-                if (!IsBusy)
+                // The check and the start are one step, so two calls at once start one thread.
+                lock (ISBUSY_LOCK)
                 {
-                    CreateASynchroniseThread();
+                    if (!IsBusy)
+                    {
+                        CreateASynchroniseThread();
+                    }
                 }
             }
             
@@ -153,19 +157,22 @@ namespace PelmeDor.Synchronisation.Client
                     continue;
                 }
 
+                int recordsAccepted = 0;
                 if (syncChangeTable.Records.Count > 0)
                 {
                     syncChangeTableList.Add(syncChangeTable);
                     batchSizeLeft -= syncChangeTable.Records.Count;
 
                     // Upload whatever we have
-                    UploadChangesBatch(syncChangeTableList);
+                    recordsAccepted = UploadChangesBatch(syncChangeTableList);
 
                     syncChangeTableList = new List<SyncTable>();
                     batchSizeLeft = UploadBatchSize;
                 }
 
-                if (syncChangeTable.Records.Count < batchSizeLeft)
+                // A batch the server accepted none of stays dirty and would come back unchanged,
+                // so it waits for the next synchronisation.
+                if (syncChangeTable.Records.Count < batchSizeLeft || recordsAccepted == 0)
                 {
                     // We are done for this sync table
                     synchronisersToProcess.Remove(synchroniser);
@@ -274,8 +281,12 @@ namespace PelmeDor.Synchronisation.Client
             } // As long as we receive something this loop will continue, there will be more data to grab in the next chunk
         }
 
-        private void UploadChangesBatch(List<SyncTable> clientChanges)
+        /// <summary>
+        /// Returns how many of the records the server accepted.
+        /// </summary>
+        private int UploadChangesBatch(List<SyncTable> clientChanges)
         {
+            int recordsAccepted = 0;
             SyncUploadRequest syncUploadRequest = new SyncUploadRequest();
             syncUploadRequest.ClientChanges = clientChanges;
             SyncUploadResponse syncUploadResponse = this.SyncServiceProxy.UploadChanges(syncUploadRequest);
@@ -293,6 +304,7 @@ namespace PelmeDor.Synchronisation.Client
                         if (recordChangeResult.Success)
                         {
                             synchroniser.ChangeSent(recordChangeResult);
+                            recordsAccepted++;
                         }
                     }
                 }
@@ -301,6 +313,7 @@ namespace PelmeDor.Synchronisation.Client
                 ReportProgress(tableChangeResult.EntityName, tableChangeResult.RecordChangeResults.Count, 0, false);
                 Thread.Sleep(50);
             }
+            return recordsAccepted;
         }
 
         private void ReportProgress(string tableName, int uploadedInBatch, int downloadedInBatch, bool complete)

@@ -49,15 +49,20 @@ namespace MobileCommon.Network
         /// </summary>
         SerialPort sp;
         bool IsRinging;
+        /// <summary>
+        /// Set while SendCommand waits for its reply, so the DataReceived handler leaves the reply
+        /// to it.
+        /// </summary>
+        bool commandPending;
 
         public event EventHandler<ATRingingArgs> Ringing;
 
         public ATModem(SerialPort serialPort)
         {
             sp = serialPort;
-            // Both handlers are attached here; GSMInit, Dial, Answer and SendAysyncCommand add
-            // sp_DataReceived again, so each extra add makes one line of data raise the events
-            // more than once.
+            // Both handlers are attached here; GSMInit, Dial, Answer and SendAysyncCommand detach
+            // sp_DataReceived before adding it again, so it is attached once and one line of data
+            // raises the events once.
             sp.PinChanged += new SerialPinChangedEventHandler(sp_PinChanged);
             sp.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
         }
@@ -102,14 +107,16 @@ namespace MobileCommon.Network
             // One combined init line: no echo (E0), verbose result codes (V1), extended ring
             // reports (+CRC=1) that produce "CRING: VOICE", and text-mode SMS (+CMGF=1).
             SendCommand("ATV1E0\\Q3+CRC=1;+CNMI=2,1;+CMGF=1");
+            sp.DataReceived -= new SerialDataReceivedEventHandler(sp_DataReceived);
             sp.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
         }
 
         public bool Dial(string phoneNumber)
         {
+            sp.DataReceived -= new SerialDataReceivedEventHandler(sp_DataReceived);
             sp.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
-            SendAysyncCommand("ATDT " + phoneNumber);
-            return true;
+            // False when the port could not be opened or written.
+            return SendAysyncCommand("ATDT " + phoneNumber) != null;
         }
 
         void sp_DataReceived(object sender, SerialDataReceivedEventArgs e)
@@ -117,8 +124,8 @@ namespace MobileCommon.Network
 
 
             // Nothing is read while no ATStatus subscriber exists, so incoming bytes stay buffered
-            // for the next SendCommand to discard.
-            if (ATStatus != null)
+            // for the next SendCommand to discard; nor while SendCommand reads its reply.
+            if (ATStatus != null && !commandPending)
             {
                 string ss = "";
 
@@ -152,7 +159,7 @@ namespace MobileCommon.Network
 
                     ATStatus(this, new ATStatusArgs("VOICE RINGING"));
                 }
-                else if (ss.Contains("OK //VOICE"))
+                else if (IsRinging && ss.Contains("OK")) // VOICE
                 {
                     this.IsRinging = !this.IsRinging;
                     if (Ringing != null)
@@ -195,6 +202,7 @@ namespace MobileCommon.Network
 
         public bool Answer()
         {
+            sp.DataReceived -= new SerialDataReceivedEventHandler(sp_DataReceived);
             sp.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
             string response = SendCommand("ATA") ;
 
@@ -202,13 +210,17 @@ namespace MobileCommon.Network
         }
 
         /// <summary>
-        /// Detaching here removes only one of the possibly several attached handlers.
+        /// Detaches the data handler, which is attached once, until GSMInit.
         /// </summary>
         public bool HangUp()
         {
             sp.DataReceived -= new SerialDataReceivedEventHandler(sp_DataReceived);
-            // The escape sequence and the hang-up command go out as a single line.
-            string response = SendCommand("+++ATH0");
+            // The escape sequence goes out on its own, with a second of silence either side, then
+            // the hang-up command.
+            System.Threading.Thread.Sleep(1000);
+            try { sp.Write("+++"); } catch { }
+            System.Threading.Thread.Sleep(1000);
+            string response = SendCommand("ATH0");
             Reset();
 
             // GSMInit reattaches the data handler after the reset.
@@ -306,11 +318,11 @@ namespace MobileCommon.Network
             string temp = "";
             try
             {
+                commandPending = true;
+                // The read loop below ends on this timeout, so it is set whoever opened the port.
+                sp.ReadTimeout = 2000;
                 if (!sp.IsOpen)
                 {
-                    // The timeout is set only when this call opens the port; a port opened by Open
-                    // keeps its existing timeout.
-                    sp.ReadTimeout = 2000;
                     sp.Open();
                 }
                 // Leftover bytes are discarded so the reply contains only this command's response.
@@ -336,11 +348,19 @@ namespace MobileCommon.Network
             catch
             {
             }
+            finally
+            {
+                commandPending = false;
+            }
             return temp;
         }
 
+        /// <summary>
+        /// Returns null when the port could not be opened or written.
+        /// </summary>
         public string SendAysyncCommand(string command)
         {
+            sp.DataReceived -= new SerialDataReceivedEventHandler(sp_DataReceived);
             sp.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
             string temp = "";
             try
@@ -354,6 +374,7 @@ namespace MobileCommon.Network
             }
             catch
             {
+                temp = null;
             }
             return temp;
         }

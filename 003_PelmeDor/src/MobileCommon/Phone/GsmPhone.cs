@@ -81,8 +81,9 @@ namespace MobileCommon.Phone
         public bool HangUp()
         {
             string output = SendCommand("ATH");
-            // Anything except an explicit ERROR counts as success, including an empty reply.
-            bool success = !output.Contains("ERROR");
+            // Any reply except an explicit ERROR counts as success; an empty one means the command
+            // never reached the modem.
+            bool success = output.Length > 0 && !output.Contains("ERROR");
             if (success)
             {
                 ChangePhoneStatus(PhoneStatus.ON_HOOK);

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using PelmeDor.Mobile.Common.Database;
 
@@ -235,6 +236,7 @@ namespace Oxbow.Tools
 			}
 		}
 
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public static void Log_ForPerformanceTiming(string format, params object[] arg)
 		{
 			if (Debugger.IsAttached)
@@ -301,8 +303,10 @@ namespace Oxbow.Tools
 		}
 		
 		/// <summary>
-		/// Log method prefixes any message with the current date/time from the handheld
+		/// Log method prefixes any message with the current date/time from the handheld. One
+		/// thread writes at a time, as the writer is shared.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public static void Log(string format, params object[] arg)
 		{			
 			if (!Enabled) return;
@@ -496,8 +500,8 @@ namespace Oxbow.Tools
 			}
 			string _Final = sEmailBody.ToString();
 
-			// Remove non-printing control characters from the log text.
-			_Final = Regex.Replace(_Final, @"[\x00-\x1F\x7F]", "");
+			// Remove non-printing control characters from the log text, keeping its line breaks.
+			_Final = Regex.Replace(_Final, @"[\x00-\x09\x0B\x0C\x0E-\x1F\x7F]", "");
 
 			return _Final;
 		}

@@ -122,6 +122,7 @@ namespace MobileCommon.Network.WindowsCE
                 //Add to collection
                 resultList.Add(resultObject);
             }
+            regKey.Close();
             return resultList;
         }
 

@@ -108,9 +108,8 @@ namespace PelmeDor.Mobile.Common
                     {
                         string key = setting.Substring(0, equals);
                         string value = setting.Substring(equals + 1);
-                        // Add throws on a repeated key, so a file with a duplicate key fails to
-                        // load.
-                        loadedSettings.Add(key, value);
+                        // A repeated key takes the value of its last line.
+                        loadedSettings[key] = value;
                     }
                 }
             }

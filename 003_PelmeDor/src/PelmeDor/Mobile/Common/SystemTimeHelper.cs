@@ -118,7 +118,7 @@ namespace PelmeDor.Mobile.Common
         {
             TextLogger.Log("SetLocalTime() called.");
 
-            if (localTime.Year < 2012)
+            if (localTime.Year < 2011)
             {
                 TextLogger.Log("Invalid date '{0}'. Year is before 2011.", localTime.Date);
                 return;
@@ -166,9 +166,9 @@ namespace PelmeDor.Mobile.Common
         {
             TextLogger.Log("SaveSystemTime() called.");
 
-            // This is stored in the database's date format so that ParseDateTime can read it back
-            // in LoadSystemTime.
-            string systemTimeString = SQLiteDatabaseHelper.FormatDateTime(DateTime.Now).ToString();
+            // The system (UTC) time is stored, in the database's date format, so that
+            // LoadSystemTime reads it back with ParseDateTime as the system time.
+            string systemTimeString = SQLiteDatabaseHelper.FormatDateTime(DateTimeHelper.SystemTime).ToString();
             DatabaseSettingsHelper.Set("SystemTime", systemTimeString);
         }
 

@@ -82,11 +82,12 @@ namespace PelmeDor.Mobile.Common
 
         /// <summary>
         /// Keep entries in ascending year order for the break in GetUKDaylightSavingsOffset. Each
-        /// offset is one hour, e.g. 1 Jun 2015 12:00 UTC becomes 13:00.
+        /// offset is one hour, e.g. 1 Jun 2015 12:00 UTC becomes 13:00. The list is filled first
+        /// and shared only when whole, so another thread never reads it half built.
         /// </summary>
         private static void InitialiseTimeZoneOffsets()
         {
-            timeZoneOffsets = new List<TimeZoneOffset>();
+            List<TimeZoneOffset> timeZoneOffsets = new List<TimeZoneOffset>();
             timeZoneOffsets.Add(new TimeZoneOffset(new DateTime(2010, 3, 28, 1, 0, 0), new DateTime(2010, 10, 31, 2, 0, 0), new TimeSpan(1, 0, 0)));
             timeZoneOffsets.Add(new TimeZoneOffset(new DateTime(2011, 3, 27, 1, 0, 0), new DateTime(2011, 10, 30, 2, 0, 0), new TimeSpan(1, 0, 0)));
             timeZoneOffsets.Add(new TimeZoneOffset(new DateTime(2012, 3, 25, 1, 0, 0), new DateTime(2012, 10, 28, 2, 0, 0), new TimeSpan(1, 0, 0)));
@@ -107,6 +108,7 @@ namespace PelmeDor.Mobile.Common
             timeZoneOffsets.Add(new TimeZoneOffset(new DateTime(2027, 3, 28, 1, 0, 0), new DateTime(2027, 10, 31, 2, 0, 0), new TimeSpan(1, 0, 0)));
             timeZoneOffsets.Add(new TimeZoneOffset(new DateTime(2028, 3, 26, 1, 0, 0), new DateTime(2028, 10, 29, 2, 0, 0), new TimeSpan(1, 0, 0)));
             timeZoneOffsets.Add(new TimeZoneOffset(new DateTime(2029, 3, 25, 1, 0, 0), new DateTime(2029, 10, 28, 2, 0, 0), new TimeSpan(1, 0, 0)));
+            TimeZoneHelper.timeZoneOffsets = timeZoneOffsets;
         }
     }
 

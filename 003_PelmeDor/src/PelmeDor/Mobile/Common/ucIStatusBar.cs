@@ -110,7 +110,9 @@ namespace PelmeDor.Mobile.Common
             }
 
             // This leaves the label and bar hidden. They only appear on the first UpdateProgress.
+            // A new task starts its bar from zero.
             InitialiseTaskProgressReporting();
+            ProgressBar1.Value = 0;
             if ((Parent != null) && (Parent.Visible))
             {
                 // Sets the object properties

@@ -59,7 +59,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
                                       (@Date IS NULL OR [Date] = @Date) AND 
                                       (WasteAllocation IS NULL OR LENGTH(WasteAllocation) = 0) AND 
                                       ([Deleted] IS NULL OR [Deleted] != 1) AND 
-                                      Completed != 1 
+                                      ((Completed IS NULL) OR (Completed = 0)) 
                                 ORDER BY Vehicle ASC";
 
             cmd.Parameters.AddWithValue("@LocationCode", locationCode);
@@ -94,7 +94,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
                                      (WasteAllocation IS NULL OR LENGTH(WasteAllocation) = 0) AND 
                                      (@Date IS NULL OR [Date] = @Date) AND 
                                      ([Deleted] IS NULL OR [Deleted] != 1)  AND 
-                                      Completed != 1 
+                                      ((Completed IS NULL) OR (Completed = 0)) 
                                 ORDER BY TicketNumber ASC";
 
             cmd.Parameters.AddWithValue("@Vehicle", vehicle);
@@ -188,6 +188,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
             cmd.Parameters.AddWithValue("@Photo2", ticket.Photo2);
 
             cmd.ExecuteNonQuery();
+            cmd.Dispose();
         }
 
         public static void DeleteOldTickets(DateTime deleteBeforeDate)

@@ -38,12 +38,13 @@ namespace PelmeDor.Mobile.WasteAnalyser
         public static bool Authenticate(string username, string password)
         {
             SQLiteCommand SQLiteCommand = new SQLiteCommand(SQLiteDatabaseHelper.GetConnection());
-            SQLiteCommand.CommandText = "SELECT Id FROM [WasteAnalyserUser] WHERE Username = @Username AND Password = @Password";
+            SQLiteCommand.CommandText = "SELECT Id FROM [WasteAnalyserUser] WHERE Username = @Username AND Password = @Password AND ([Deleted] IS NULL OR [Deleted] != 1)";
 
             SQLiteCommand.Parameters.AddWithValue("@Username", username);
             SQLiteCommand.Parameters.AddWithValue("@Password", password);
 
             object authResult = SQLiteCommand.ExecuteScalar();
+            SQLiteCommand.Dispose();
 
             if (authResult == null)
             {

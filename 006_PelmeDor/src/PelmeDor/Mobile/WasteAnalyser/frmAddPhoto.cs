@@ -204,6 +204,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
                     // Do nothing.
                 }
             }
+            cameraForm.Dispose();
 
             return photoData;
         }
@@ -241,10 +242,10 @@ namespace PelmeDor.Mobile.WasteAnalyser
 
         private Image CreateImageFromByteArray(byte[] bytes)
         {
-            using (MemoryStream stream = new MemoryStream(bytes))
-            {
-                return new Bitmap(stream);
-            }
+            // A bitmap reads from its stream for as long as it lives, so the stream is left open
+            // and goes with the image.
+            MemoryStream stream = new MemoryStream(bytes);
+            return new Bitmap(stream);
         }
 
         #endregion Photos

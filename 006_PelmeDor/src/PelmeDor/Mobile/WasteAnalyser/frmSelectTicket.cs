@@ -155,8 +155,11 @@ namespace PelmeDor.Mobile.WasteAnalyser
 					this.lvTickets.Items.Add(lvi);
 				}
 
-				// Get the index of the ticket that was previously selected
+				// Get the index of the ticket that was previously selected; when it is not in the
+				// list, the first row is highlighted, so Next never opens an unhighlighted row
 				int initialSelectedIndex = GetIndexOfTicket(selectedTicketId);
+				if (initialSelectedIndex == -1)
+					initialSelectedIndex = 0;
 
 				// Select the item
 				SelectItem(initialSelectedIndex);
@@ -171,8 +174,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
 		private void SelectItem(int index)
 		{
 			// Out-of-range indexes are ignored, so Up on the first row or Down on the last does
-			// nothing. When the remembered ticket is missing after a reload, the -1 index also
-			// leaves the highlight unchanged.
+			// nothing.
 			if (index > -1 && index < this.lvTickets.Items.Count)
 			{
 				this.lvTickets.SuspendLayout();

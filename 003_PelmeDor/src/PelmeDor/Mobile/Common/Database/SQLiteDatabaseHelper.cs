@@ -4,6 +4,7 @@ using System.Text;
 using System.IO;
 using System.Data.SQLite;
 using System.Data;
+using System.Globalization;
 using Oxbow.Tools;
 using System.Windows.Forms;
 using PelmeDor.Mobile.Common.Device;
@@ -331,9 +332,9 @@ namespace PelmeDor.Mobile.Common.Database
 
 		public static object FormatDateTime(DateTime dateTime)
 		{
-			// Invariant-style text that SQLite date functions and string ordering handle; no
-			// fractional seconds are kept.
-			return dateTime.ToString("yyyy-MM-dd HH:mm:ss");
+			// Invariant text that SQLite date functions and string ordering handle, whatever the
+			// device's culture; no fractional seconds are kept.
+			return dateTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 		}
 
 		public static object GetInt32OrDBNull(int? value)
@@ -481,15 +482,16 @@ namespace PelmeDor.Mobile.Common.Database
 				TextLogger.Log("Start DoVacuum_EssentialMaintenance");
 				SQLiteConnection VacuumConnection = SQLiteDatabaseHelper.GetConnection();
 
-				SQLiteCommand command = VacuumConnection.CreateCommand();
-				command.CommandText = "VACUUM";
-				// VACUUM cannot run inside an open transaction, so it fails if one is active on
-				// the shared connection.
-				command.ExecuteNonQuery();
+				using (SQLiteCommand command = VacuumConnection.CreateCommand())
+				{
+					command.CommandText = "VACUUM";
+					// VACUUM cannot run inside an open transaction, so it fails if one is active on
+					// the shared connection.
+					command.ExecuteNonQuery();
+				}
 				// CloseConnection closes the shared connection; the later Dispose on the same
 				// object is a second release of it.
 				CloseConnection();
-				command.Dispose();
 				VacuumConnection.Dispose();
 				TextLogger.Log("End DoVacuum_EssentialMaintenance");
 			}
@@ -517,13 +519,14 @@ namespace PelmeDor.Mobile.Common.Database
 				{
 					while (dataReader.Read())
 					{
-						// A healthy database returns the single row "ok"; isDatabaseOk is returned
-						// as true whatever the report says.
+						// A healthy database returns the single row "ok"; any other report means
+						// the check found damage.
 						dbReport = string.Format("{0}{1}{2}", dbReport, curSep, dataReader[0] ?? "");
 						curSep = sep;
 					}
 				}
 			}
+			isDatabaseOk = dbReport == "ok";
 			return isDatabaseOk;
         }
 

@@ -21,17 +21,17 @@ namespace PelmeDor.Mobile.Common.Forms
 
         public delegate void AsyncDialogResultCallbackDelegate(DialogResult Reply, object[] CallbackParms);
         /// <summary>
-        /// All dialog settings are static and shared, so a second Show before the first dialog
-        /// loads overwrites what the first one displays and which callback it fires.
+        /// Each dialog holds its own settings, so a second Show before the first dialog loads
+        /// changes neither what the first one displays nor which callback it fires.
         /// </summary>
-        static private string Message;
-        static private string Caption;
-        static private MessageBoxButtons Buttons;
-        static private MessageBoxIcon clientAreaIcon;
-        static private MessageBoxDefaultButton DefaultButton;
-        static private AsyncDialogResultCallbackDelegate TheCallBack;
-        static private DialogResult Reply;
-        static private object[] CallbackParms;
+        private string Message;
+        private string Caption;
+        private MessageBoxButtons Buttons;
+        private MessageBoxIcon clientAreaIcon;
+        private MessageBoxDefaultButton DefaultButton;
+        private AsyncDialogResultCallbackDelegate TheCallBack;
+        private DialogResult Reply;
+        private object[] CallbackParms;
 
         /// <summary>
         /// AsyncMessageBox
@@ -76,25 +76,26 @@ namespace PelmeDor.Mobile.Common.Forms
             // returns.
             _DialogIsShowing = true;
 
-            Message = thisMessage;
-            Caption = thisCaption;
-            Buttons = thisButtons;
-            clientAreaIcon = thisIcon;
-            DefaultButton = thisDefaultButton;
-            TheCallBack = thisTheCallBack;
-            CallbackParms = thisCallbackParms;
+            AsyncMessageBox mbox = new AsyncMessageBox();
+            mbox.Message = thisMessage;
+            mbox.Caption = thisCaption;
+            mbox.Buttons = thisButtons;
+            mbox.clientAreaIcon = thisIcon;
+            mbox.DefaultButton = thisDefaultButton;
+            mbox.TheCallBack = thisTheCallBack;
+            mbox.CallbackParms = thisCallbackParms;
 
             // Show returns right away; the reply arrives only through the callback, on the dialog
             // thread rather than the caller's thread.
-            DoShowDialogInASeparateThread();
+            DoShowDialogInASeparateThread(mbox);
         }
 
-        private static void DoShowDialogInASeparateThread()
+        private static void DoShowDialogInASeparateThread(AsyncMessageBox mbox)
         {
             try { 
                     // ShowDialog runs its own message loop on this new thread, which keeps the
                     // caller's thread free.
-                    asyncThread = new Thread(new ThreadStart(ShowDialogEx));
+                    asyncThread = new Thread(new ThreadStart(mbox.ShowDialogEx));
                     // A background thread does not keep the process alive, so an open dialog never
                     // blocks application exit.
                     asyncThread.IsBackground = true;
@@ -107,16 +108,15 @@ namespace PelmeDor.Mobile.Common.Forms
         }
 
         /// <summary>
-        /// This method instantiates the form and displays a message box based on the properties that
-        /// have been set in the caller. We call the form from the name of the class.
+        /// This method displays the message box that Show made, with the properties that have been
+        /// set in the caller.
         /// </summary>
-        static void ShowDialogEx()
+        void ShowDialogEx()
         {
             try
             {
-                AsyncMessageBox mbox = new AsyncMessageBox();
                 // Blocks this worker thread until a button sets DialogResult.
-                mbox.ShowDialog();
+                ShowDialog();
 
                 // The callback runs on the dialog thread, so a callback that touches other forms
                 // must marshal to their own thread.
@@ -125,7 +125,7 @@ namespace PelmeDor.Mobile.Common.Forms
 
                 // Skipped if the callback throws, because the exception drops straight into the
                 // empty catch.
-                mbox.Dispose();
+                Dispose();
             }
             catch (Exception) { }
         }
@@ -138,8 +138,7 @@ namespace PelmeDor.Mobile.Common.Forms
 
         private void AsyncMessageBox_Load(object sender, EventArgs e)
         {
-            // Reads the shared statics at load time, so they hold whatever the latest Show call
-            // stored.
+            // Reads this dialog's own settings, as its Show call stored them.
             lblCaption.Text = Caption;
             lblMessage.Text = Message;
 

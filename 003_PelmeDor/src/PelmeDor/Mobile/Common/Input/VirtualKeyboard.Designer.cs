@@ -664,7 +664,7 @@ namespace PelmeDor.Mobile.Common.Input
             // clearButton
             // 
             this.clearButton.BackColor = System.Drawing.Color.Gainsboro;
-            this.clearButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.clearButton.DialogResult = System.Windows.Forms.DialogResult.None;
             this.clearButton.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this.clearButton.Location = new System.Drawing.Point(3, 2);
             this.clearButton.Name = "clearButton";

@@ -15,15 +15,19 @@ namespace PelmeDor.Mobile.Common.Input
             if (!justReturned)
             {
                 justReturned = true;
-                VirtualKeyboard vk = new VirtualKeyboard();
-                vk.ParentControl = parentControl;
-                vk.IsNumeric = isNumeric;
+                using (VirtualKeyboard vk = new VirtualKeyboard())
+                {
+                    vk.ParentControl = parentControl;
+                    vk.IsNumeric = isNumeric;
 
-                vk.Top = top;
-                vk.Left = left;
+                    vk.Top = top;
+                    vk.Left = left;
+                    vk.Width = width;
+                    vk.Height = height;
 
-                vk.ParentControl = parentControl;
-                return vk.ShowDialog();
+                    vk.ParentControl = parentControl;
+                    return vk.ShowDialog();
+                }
             }
             else
             {

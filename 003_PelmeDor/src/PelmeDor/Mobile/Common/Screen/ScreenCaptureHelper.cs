@@ -56,6 +56,7 @@ namespace PelmeDor.Mobile.Common.Screen
 
             //Save bitmap to file as JPEG
             capture.Save(fileName, ImageFormat.Jpeg);
+            capture.Dispose();
         }
     }
 }

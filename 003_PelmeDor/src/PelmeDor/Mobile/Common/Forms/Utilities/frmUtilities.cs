@@ -193,21 +193,27 @@ namespace PelmeDor.Mobile.Common.Forms.Utilities
         private void btnViewLogs_Click(object sender, EventArgs e)
         {
             string path = Path.GetDirectoryName(Oxbow.Tools.TextLogger.LogPath);
-            frmLogViewer frmLogViewer = new frmLogViewer(path);
-            frmLogViewer.ShowDialog();
+            using (frmLogViewer frmLogViewer = new frmLogViewer(path))
+            {
+                frmLogViewer.ShowDialog();
+            }
         }
 
         private void btnSettings_Click(object sender, EventArgs e)
         {
-            frmFileSettings fileSettings = new frmFileSettings();
-            fileSettings.ShowDialog();
+            using (frmFileSettings fileSettings = new frmFileSettings())
+            {
+                fileSettings.ShowDialog();
+            }
 
         }
 
         private void btnViewDatabaseTables_Click(object sender, EventArgs e)
         {
-            frmTableViewer tableViewer = new frmTableViewer();
-            tableViewer.ShowDialog();
+            using (frmTableViewer tableViewer = new frmTableViewer())
+            {
+                tableViewer.ShowDialog();
+            }
 
         }
 
@@ -244,20 +250,24 @@ namespace PelmeDor.Mobile.Common.Forms.Utilities
         {
           // A password is required before the app exits. Full screen is turned off first so the
           // shell is restored.
-          Exit_PasswordForm pwdForm = new Exit_PasswordForm();
+          using (Exit_PasswordForm pwdForm = new Exit_PasswordForm())
+          {
             if (pwdForm.ShowDialog() == DialogResult.OK)
             {
                 DeviceInfo.CurrentDevice.MakeFullScreen(this, false);
                 Application.Exit();
             }
+          }
         }
 
         private void btnDeviceInfo_Click(object sender, EventArgs e)
         {
             if (_device != null)
             {
-                frmDeviceInfo deviceInfo = new frmDeviceInfo(_device.DeviceID);
-                deviceInfo.ShowDialog();
+                using (frmDeviceInfo deviceInfo = new frmDeviceInfo(_device.DeviceID))
+                {
+                    deviceInfo.ShowDialog();
+                }
             }
         }
 
@@ -275,8 +285,10 @@ namespace PelmeDor.Mobile.Common.Forms.Utilities
 
         private void btnSetDateTime_Click(object sender, EventArgs e)
         {
-            frmSetSystemTime setSystemTime = new frmSetSystemTime();
-            setSystemTime.ShowDialog();
+            using (frmSetSystemTime setSystemTime = new frmSetSystemTime())
+            {
+                setSystemTime.ShowDialog();
+            }
         }
     }
 }
