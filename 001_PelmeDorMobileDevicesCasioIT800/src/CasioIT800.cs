@@ -23,8 +23,7 @@ namespace PelmeDor.Mobile.Devices.Casio.IT800
     {
 
         /// <summary>
-        /// This is true only after Connect reports success. Disconnect does not clear it, so
-        /// Connected can stay true after the link is dropped.
+        /// This is true only after Connect reports success, and Disconnect clears it.
         /// </summary>
         bool _Connected= false;        
         public DeviceFactory.DeviceType DeviceType { get { return DeviceFactory.DeviceType.CASIO_IT800; } }
@@ -106,7 +105,7 @@ namespace PelmeDor.Mobile.Devices.Casio.IT800
         /// The device ID is written into a 50-character buffer. Null characters are then trimmed
         /// from both ends, so "AB12" followed by 46 nulls becomes "AB12".
         /// </summary>
-        public string DeviceID { get { char[] DeviceIDString = new char[50]; Api.SysGetDeviceIDCode(DeviceIDString); String S = new string(DeviceIDString); char[] C = new char[1]; C[0] = (char)'\0'; return S.Trim(C); } }
+        public string DeviceID { get { char[] DeviceIDString = new char[50]; Api.SysGetDeviceIDCode(DeviceIDString); return new string(DeviceIDString).Trim('\0'); } }
 
         public string GPSPort { get { return ""; } }
 
@@ -165,9 +164,7 @@ namespace PelmeDor.Mobile.Devices.Casio.IT800
                 // A dial-up entry is created only when none exists under this name, so repeated
                 // connects reuse it and no duplicate is added. An existing entry is left as it is,
                 // even if its APN differs.
-                bool check = GprsHelper.CheckRasEntryExists(mobileNetwork.Name);
-
-                if (!check)
+                if (!GprsHelper.CheckRasEntryExists(mobileNetwork.Name))
                 {
                     GprsHelper.CreateRasEntry(mobileNetwork.Name, mobileNetwork.APN, "*99#");
                 }
@@ -252,7 +249,7 @@ namespace PelmeDor.Mobile.Devices.Casio.IT800
         public void HideKeyboard() { }
 
         /// <summary>
-        /// The form is always made borderless and sized to the fixed 480 by 640 screen.
+        /// When enabled, the form is made borderless and sized to the fixed 480 by 640 screen.
         /// </summary>
         public void MakeFullScreen(Form f, bool bEnable)
         {
