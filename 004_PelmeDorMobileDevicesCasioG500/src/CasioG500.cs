@@ -113,10 +113,9 @@ namespace PelmeDor.Mobile.Devices.Casio.G500
                     char[] cDeviceID = new char[25];
                     Api.SysGetDeviceIDCode(cDeviceID);
 
-                    // The buffer is padded with NULs, and new char[1] holds a single '\0', so this
-                    // strips the padding: a 15-character ID in the 25-slot buffer comes out 15
-                    // long.
-                    deviceId = new string(cDeviceID).Trim(new char[1]);
+                    // The buffer is padded with NULs, so this strips the padding: a 15-character ID
+                    // in the 25-slot buffer comes out 15 long.
+                    deviceId = new string(cDeviceID).Trim('\0');
 
                     // Anything shorter than 6 characters is replaced by a fixed ID.
                     if (deviceId.Length < 6)
@@ -422,7 +421,7 @@ namespace PelmeDor.Mobile.Devices.Casio.G500
         #endregion
 
         /// <summary>
-        /// Holds the result of the last test or wait inside Connect.
+        /// Holds the result of the last test or wait inside Connect, and false after Disconnect.
         /// </summary>
         public bool Connected { get { return _Connected; } }
     }

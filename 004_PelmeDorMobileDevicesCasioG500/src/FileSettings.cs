@@ -96,12 +96,12 @@ namespace PelmeDor.Mobile.Devices.Casio.G500
                     string line = fileReader.ReadLine();
                     // Splits on the first '=', so a value may itself contain '='. Lines with no
                     // '=' or a leading '=' are skipped.
-                    int seperatorIndex = line.IndexOf('=');
+                    int separatorIndex = line.IndexOf('=');
 
-                    if (seperatorIndex > 0 && seperatorIndex < line.Length)
+                    if (separatorIndex > 0 && separatorIndex < line.Length)
                     {
-                        string key = line.Substring(0, seperatorIndex);
-                        string value = line.Substring(seperatorIndex + 1);
+                        string key = line.Substring(0, separatorIndex);
+                        string value = line.Substring(separatorIndex + 1);
                         // A repeated key takes the value of its last line.
                         dictionary[key] = value;
                     }
