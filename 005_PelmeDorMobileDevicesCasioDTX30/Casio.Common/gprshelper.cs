@@ -60,9 +60,7 @@ namespace PelmeDor.Mobile.Devices.Casio.Common
 		
 		public static bool TurnOnWanModule()
 		{
-			int ret = 0;
-			
-			ret = Api.WanSetPowerStatus(PowerStatus.PoweringOn);
+			int ret = Api.WanSetPowerStatus(PowerStatus.PoweringOn);
 			
 			Log("TurnOnWanModule - " + GetWanErrorAsString(ret));
 			
@@ -74,9 +72,7 @@ namespace PelmeDor.Mobile.Devices.Casio.Common
 		
 		public static bool TurnOffWanModule()
 		{
-			int ret = 0;
-			
-			ret = Api.WanSetPowerStatus(PowerStatus.PoweringOff);
+			int ret = Api.WanSetPowerStatus(PowerStatus.PoweringOff);
 						
 			Log("TurnOffWanModule - " + GetWanErrorAsString(ret));
 			
@@ -136,9 +132,9 @@ namespace PelmeDor.Mobile.Devices.Casio.Common
 		/// <summary>
 		/// True when RasValidateEntryName reports that an entry of this name already exists.
 		/// </summary>
-		public static bool CheckRasEntryExists(string g_RasEntryName)
+		public static bool CheckRasEntryExists(string rasEntryName)
 		{
-			return RasValidateEntryName(IntPtr.Zero, g_RasEntryName) == ERROR_ALREADY_EXISTS;
+			return RasValidateEntryName(IntPtr.Zero, rasEntryName) == ERROR_ALREADY_EXISTS;
 		}
 
 		/// <summary>
@@ -163,20 +159,20 @@ namespace PelmeDor.Mobile.Devices.Casio.Common
 		/// Makes sure a fresh RAS entry exists: an existing entry of the same name is deleted first
 		/// so the new number and APN always replace the old ones.
 		/// </summary>
-		public static bool CreateRasEntry(string g_RasEntryName, string g_GPRS_APN, string g_DefaultTEL)
+		public static bool CreateRasEntry(string rasEntryName, string apn, string telephone)
 		{
 			bool nRet = false;
 			int retCode = 0;
 			
 			// A zero result means the name is valid and not yet in use, so creation goes ahead
 			// directly.
-			if ((retCode = RasValidateEntryName(IntPtr.Zero, g_RasEntryName)) != 0)
+			if ((retCode = RasValidateEntryName(IntPtr.Zero, rasEntryName)) != ERROR_SUCCESS)
 			{
 				if (retCode == ERROR_ALREADY_EXISTS)
 				{
 					Log("RAS Entry already exists. - It will be deleted and re-created.");
 					// delete the existing one.
-					if ((retCode = RasDeleteEntry(IntPtr.Zero, g_RasEntryName)) != 0)
+					if ((retCode = RasDeleteEntry(IntPtr.Zero, rasEntryName)) != ERROR_SUCCESS)
 					{
 						Log("Error deleting RAS entry - " + GetWanErrorAsString(retCode));
 						// A failed delete stops creation, since the old entry would otherwise stay
@@ -198,7 +194,7 @@ namespace PelmeDor.Mobile.Devices.Casio.Common
 			}
 			
 			// Create the RAS entry.
-			if ((retCode = Api.WanSetRasSetting(g_RasEntryName, g_DefaultTEL, g_GPRS_APN)) == 0)
+			if ((retCode = Api.WanSetRasSetting(rasEntryName, telephone, apn)) == 0)
 			{
 				nRet = true;
 			}
@@ -210,15 +206,15 @@ namespace PelmeDor.Mobile.Devices.Casio.Common
 		/// Dials the named RAS entry; success needs both a zero return and zero extended info, and
 		/// the handle is stored for DisconnectGprs.
 		/// </summary>
-		public static bool ConnectGprs(string g_RasEntryName, string g_RasUserName, string g_RasPassword)
+		public static bool ConnectGprs(string rasEntryName, string userName, string password)
 		{
 			bool nRet = false;
 			int pnExtendedInfo = 0;
-			RasDialParams params1 = new RasDialParams(g_RasEntryName);
-			params1.UserName = g_RasUserName;
-			params1.Password = g_RasPassword;
+			RasDialParams dialParams = new RasDialParams(rasEntryName);
+			dialParams.UserName = userName;
+			dialParams.Password = password;
 
-			if (Api.WanRasConnect(out pnExtendedInfo, params1, RasDialNotifierType.WINDOW_MSG, IntPtr.Zero, out g_hRasConn) == 0)
+			if (Api.WanRasConnect(out pnExtendedInfo, dialParams, RasDialNotifierType.WINDOW_MSG, IntPtr.Zero, out g_hRasConn) == 0)
 			{
 				if (pnExtendedInfo != 0)
 				{

@@ -17,7 +17,7 @@ namespace PelmeDor.Mobile.Devices.CasioDTX30
 	{
 
 		/// <summary>
-		/// Set only by Connect from the wait result; Disconnect does not clear it.
+		/// Set by Connect from the test or wait result, and cleared by Disconnect.
 		/// </summary>
 		bool _Connected = false;
 		
@@ -97,14 +97,10 @@ namespace PelmeDor.Mobile.Devices.CasioDTX30
 		/// </summary>
 		public string DeviceID {
 			get {
-				char tch;	 
 				char [] chLista = new char [50];	 
 				Calib.SystemLibNet.Api.SysGetDeviceIDCode(chLista);
 				string szSerial = new string(chLista);
-				tch = char.MinValue;
-				char [] pTrim = new char [1];
-				pTrim[0] = tch;
-				return szSerial.Trim(pTrim);
+				return szSerial.Trim(char.MinValue);
 			}
 		}
 
@@ -177,13 +173,13 @@ namespace PelmeDor.Mobile.Devices.CasioDTX30
 			}
 			
 			//
-			// connect via GRPS
+			// connect via GPRS
 			//
 			
 			GprsHelper.TurnOnWanModule();
 			GprsHelper.ConnectGprs("GPRS", "web", "web");
 			
-			// Waits for up to the given 45 units; the result decides both the return value and the
+			// Waits for up to 45 seconds; the result decides both the return value and the
 			// LED colour.
 			_Connected = ConnectionHelper.WaitForConnection(45);
 			
