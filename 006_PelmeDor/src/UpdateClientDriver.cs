@@ -27,10 +27,10 @@ public class UpdateClientDriver
 
         Exception ex;
         string strUserMessage;
-        string psLinkNoItr;
+        string updateUrl;
 
         // Ask the update server whether there is a new version required
-        SoftwareUpdater.NewVersionRequired(DeviceID, UpdateService, out NewVersionRequired, out VersionRequired, out psLinkNoItr, out strUserMessage, out ex);
+        SoftwareUpdater.NewVersionRequired(DeviceID, UpdateService, out NewVersionRequired, out VersionRequired, out updateUrl, out strUserMessage, out ex);
 
         if (NewVersionRequired)
         {

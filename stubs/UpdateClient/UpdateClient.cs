@@ -33,11 +33,11 @@ namespace UpdateClient
         /// A new version is required when the service's version is above the running one. Any
         /// failure comes back in ex, with no new version required.
         /// </summary>
-        public static void NewVersionRequired(string deviceId, string updateServiceUrl, out bool newVersionRequired, out string versionRequired, out string psLinkNoItr, out string userMessage, out Exception ex)
+        public static void NewVersionRequired(string deviceId, string updateServiceUrl, out bool newVersionRequired, out string versionRequired, out string updateUrl, out string userMessage, out Exception ex)
         {
             newVersionRequired = false;
             versionRequired = "";
-            psLinkNoItr = "";
+            updateUrl = "";
             userMessage = "";
             ex = null;
             try
@@ -51,7 +51,7 @@ namespace UpdateClient
                 newVersionRequired = new Version(versionRequired) > new Version(SoftwareUpdateConfigTxt.Version);
                 if (newVersionRequired)
                 {
-                    psLinkNoItr = updateServiceUrl;
+                    updateUrl = updateServiceUrl;
                     userMessage = string.Format("Version {0} is required (this is {1}).", versionRequired, SoftwareUpdateConfigTxt.Version);
                 }
             }

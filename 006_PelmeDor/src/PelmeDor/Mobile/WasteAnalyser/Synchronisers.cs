@@ -147,11 +147,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
 
         public static int Pending()
         {
-            int Value = 0;
-
-            Value = Pending("WasteAnalyserTicket");
-
-            return Value;
+            return Pending("WasteAnalyserTicket");
         }
 
     }

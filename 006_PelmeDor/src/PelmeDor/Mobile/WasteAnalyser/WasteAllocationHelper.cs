@@ -17,11 +17,11 @@ namespace PelmeDor.Mobile.WasteAnalyser
                 {
                     try
                     {
-                        string[] wasteSegmentMatrix = wasteSegment.Split(new[] { '$' });
+                        string[] codeAndAmount = wasteSegment.Split(new[] { '$' });
 
-                        if (wasteSegmentMatrix.Length == 2)
+                        if (codeAndAmount.Length == 2)
                         {
-                            wasteSplitDict.Add(wasteSegmentMatrix[0], int.Parse(wasteSegmentMatrix[1]));
+                            wasteSplitDict.Add(codeAndAmount[0], int.Parse(codeAndAmount[1]));
                         }
                     }
                     catch (Exception) { }

@@ -267,7 +267,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
             component.Description = dr["Description"].ToString();
             // Only the exact text "1" counts as a bulky item. Anything else, NULL included, maps
             // to false.
-            component.BulkyItem = dr["BulkyItem"].ToString() == "1" ? true : false;
+            component.BulkyItem = dr["BulkyItem"].ToString() == "1";
             return component;
         }
     }

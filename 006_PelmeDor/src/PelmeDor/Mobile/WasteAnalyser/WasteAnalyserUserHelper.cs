@@ -11,11 +11,11 @@ namespace PelmeDor.Mobile.WasteAnalyser
 
         public static List<WasteAnalyserUser> GetUsers()
         {
-            DataTable DataTable = SQLiteDatabaseHelper.ExecuteDataTable("SELECT * FROM WasteAnalyserUser WHERE ([Deleted] IS NULL OR [Deleted] != 1) ORDER BY [Name] ASC", SQLiteDatabaseHelper.GetConnection());
+            DataTable dataTable = SQLiteDatabaseHelper.ExecuteDataTable("SELECT * FROM WasteAnalyserUser WHERE ([Deleted] IS NULL OR [Deleted] != 1) ORDER BY [Name] ASC", SQLiteDatabaseHelper.GetConnection());
 
             List<WasteAnalyserUser> users = new List<WasteAnalyserUser>();
 
-            foreach (DataRow dr in DataTable.Rows)
+            foreach (DataRow dr in dataTable.Rows)
             {
                 users.Add(CreateWasteAnalyserUserFromDataRow(dr));
             }
@@ -37,14 +37,14 @@ namespace PelmeDor.Mobile.WasteAnalyser
 
         public static bool Authenticate(string username, string password)
         {
-            SQLiteCommand SQLiteCommand = new SQLiteCommand(SQLiteDatabaseHelper.GetConnection());
-            SQLiteCommand.CommandText = "SELECT Id FROM [WasteAnalyserUser] WHERE Username = @Username AND Password = @Password AND ([Deleted] IS NULL OR [Deleted] != 1)";
+            SQLiteCommand cmd = new SQLiteCommand(SQLiteDatabaseHelper.GetConnection());
+            cmd.CommandText = "SELECT Id FROM [WasteAnalyserUser] WHERE Username = @Username AND Password = @Password AND ([Deleted] IS NULL OR [Deleted] != 1)";
 
-            SQLiteCommand.Parameters.AddWithValue("@Username", username);
-            SQLiteCommand.Parameters.AddWithValue("@Password", password);
+            cmd.Parameters.AddWithValue("@Username", username);
+            cmd.Parameters.AddWithValue("@Password", password);
 
-            object authResult = SQLiteCommand.ExecuteScalar();
-            SQLiteCommand.Dispose();
+            object authResult = cmd.ExecuteScalar();
+            cmd.Dispose();
 
             if (authResult == null)
             {

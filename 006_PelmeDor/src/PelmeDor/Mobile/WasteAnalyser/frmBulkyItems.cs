@@ -238,8 +238,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
             Program.Device.MakeFullScreen(this, true);
 
             Dictionary<string, int> parsedItems = WasteAllocationHelper.ParseWasteAllocationString(ticket.BulkyItems);
-            List<WasteAnalyserComponent> components = WasteAnalyserComponentHelper.GetComponents(true);
-            foreach (WasteAnalyserComponent component in components)
+            foreach (WasteAnalyserComponent component in WasteAnalyserComponentHelper.GetComponents(true))
             {
                 ListViewItem item = new ListViewItem(component.Description);
 

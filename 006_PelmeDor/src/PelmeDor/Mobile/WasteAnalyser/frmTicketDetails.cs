@@ -7,11 +7,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
     /// <summary>
     /// Shows the details of a ticket for the user to confirm
     /// </summary>
-#if WindowsCE
     public class frmTicketDetails : Form
-#else
-    public class frmTicketDetails : Form
-#endif
     {
         WasteAnalyserTicket ticket;
 

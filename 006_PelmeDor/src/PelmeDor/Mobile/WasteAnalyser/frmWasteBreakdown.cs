@@ -250,8 +250,7 @@ namespace PelmeDor.Mobile.WasteAnalyser
             Program.Device.MakeFullScreen(this, true);
 
             Dictionary<string, int> parsedAllocation = WasteAllocationHelper.ParseWasteAllocationString(ticket.WasteAllocation);
-            List<WasteAnalyserComponent> components = WasteAnalyserComponentHelper.GetComponents(false);
-            foreach (WasteAnalyserComponent component in components)
+            foreach (WasteAnalyserComponent component in WasteAnalyserComponentHelper.GetComponents(false))
             {
                 ListViewItem item = new ListViewItem(component.Description);
 
