@@ -26,17 +26,13 @@ namespace PelmeDor.Synchronisation {
         /// </summary>
         public static object DecompressAndDeserialiseFromXml(byte[] data, XmlSerializer xs)
         {
-            object o = null;
-
             using (MemoryStream ms = new MemoryStream(data))
             {
                 using (GZipStream zipStream = new GZipStream(ms, CompressionMode.Decompress, true))
                 {
-                    o = xs.Deserialize(zipStream);
+                    return xs.Deserialize(zipStream);
                 }
             }
-
-            return o;
         }
     }
 }

@@ -50,12 +50,12 @@ namespace PelmeDor.Synchronisation
                         sb = new StringBuilder();
                         string separator = ", ";
 
-                        sb.AppendFormat("Uploaded Changes {0} ", new object[] { syncTable.EntityName });
+                        sb.AppendFormat("Uploaded Changes {0} ", syncTable.EntityName);
                         for (int i = 0; i < record.Values.Length; i++)
                         {                            
                             string value = (record.Values[i] == null ? "" : record.Values[i].ToString());
 
-                            sb.AppendFormat("{0}{1}={2}", new object[] { separator, syncTable.ColumnNames[i], value });
+                            sb.AppendFormat("{0}{1}={2}", separator, syncTable.ColumnNames[i], value);
                             separator = ", ";
                         }
                     }
@@ -85,11 +85,11 @@ namespace PelmeDor.Synchronisation
                         {
                             sb = new StringBuilder();
                             string separator = ", ";
-                            sb.AppendFormat("Download Changes {0} ", new object[] { syncTable.EntityName });
+                            sb.AppendFormat("Download Changes {0} ", syncTable.EntityName);
                             for (int i = 0; i < record.Values.Length; i++)
                             {
                                 string value = (record.Values[i] == null ? "" : record.Values[i].ToString());
-                                sb.AppendFormat("{0}{1}={2}", new object[] { separator, syncTable.ColumnNames[i], value });
+                                sb.AppendFormat("{0}{1}={2}", separator, syncTable.ColumnNames[i], value);
                                 separator = ", ";
                             }
                         }
@@ -118,8 +118,7 @@ namespace PelmeDor.Synchronisation
             {
                 try
                 {
-                    AsyncCallback cb = new AsyncCallback(ProcessRequestCallback);
-                    IAsyncResult ar = this.service.BeginProcessRequest(requestBytes, cb, service);
+                    IAsyncResult ar = this.service.BeginProcessRequest(requestBytes, ProcessRequestCallback, service);
 
                     DateTime startTime = DateTime.Now;
 
@@ -156,8 +155,7 @@ namespace PelmeDor.Synchronisation
                 throw new Exception("Request timed out.");
             }
 
-            SyncResponse syncResponse = (SyncResponse)SerialisationHelper.DecompressAndDeserialiseFromXml(responseBytes, syncResponseSerializer);
-            return syncResponse;
+            return (SyncResponse)SerialisationHelper.DecompressAndDeserialiseFromXml(responseBytes, syncResponseSerializer);
         }
 
         /// <summary>

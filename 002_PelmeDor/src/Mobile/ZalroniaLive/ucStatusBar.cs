@@ -252,8 +252,8 @@ namespace PelmeDor.Mobile.ZalroniaLive
             {
                 // The button colour stands in for the current Wi-Fi state, so a green button turns
                 // Wi-Fi off and a red one turns it on.
-                bool newState = (btnWiFi.BackColor == Color.Green);
-                DeviceInfo.CurrentDevice.SetWLANState(!newState);
+                bool wifiOn = (btnWiFi.BackColor == Color.Green);
+                DeviceInfo.CurrentDevice.SetWLANState(!wifiOn);
                 RefreshWiFiStatus();
             }
             catch { }

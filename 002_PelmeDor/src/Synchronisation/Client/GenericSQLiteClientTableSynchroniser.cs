@@ -130,16 +130,16 @@ namespace PelmeDor.Synchronisation.Client
         /// </summary>
         public virtual void ChangeSent(SyncRecordChangeResult recordChangeResult)
         {
-            List<FieldInfo> fkTables = new List<FieldInfo>();
+            List<FieldInfo> idFields = new List<FieldInfo>();
             // The table's own id column goes first, so the row itself is renumbered before the
             // dirty-flag lookup by server id below.
-            fkTables.Add(new FieldInfo(tableName, idColumnName));
-            fkTables.AddRange(foreignKeys);
+            idFields.Add(new FieldInfo(tableName, idColumnName));
+            idFields.AddRange(foreignKeys);
 
             // Set the new serverId for all records pointing to this record
             using (SQLiteTransaction transaction = connection.BeginTransaction())
             {
-                foreach (FieldInfo fi in fkTables)
+                foreach (FieldInfo fi in idFields)
                 {
                     SQLiteCommand cmd = new SQLiteCommand(connection);
                     cmd.CommandText = string.Format(
@@ -171,8 +171,7 @@ namespace PelmeDor.Synchronisation.Client
                         object res = cmd.ExecuteScalar();
                         if ((res != null) && (res != System.DBNull.Value))
                         {
-                            long flag = Convert.ToInt64(res);
-                            if (flag == 1)
+                            if (Convert.ToInt64(res) == 1)
                                 removeDirtyFlag = false;
                         }
 

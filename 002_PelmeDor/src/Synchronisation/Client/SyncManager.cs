@@ -62,7 +62,6 @@ namespace PelmeDor.Synchronisation.Client
                 filterParameter = new FilterParameter();
                 filterParameter.EntityName = entityName;
                 filterParameter.Key = key;
-                filterParameter.Value = value;
                 FilterParameters.Add(filterParameter);
             }
             filterParameter.Value = value;

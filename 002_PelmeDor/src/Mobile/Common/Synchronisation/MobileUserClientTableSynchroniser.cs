@@ -33,12 +33,12 @@ namespace PelmeDor.Mobile.Common
         {
             get { return entityName; }
         }
-        
+
+        public List<FilterParameter> FilterParameters { private get; set; }
         /// <summary>
         /// Columns are returned in the order specified here.  First column should specify primary key.  This should map properly to the server
         /// table definition
         /// </summary>
-        public List<FilterParameter> FilterParameters { private get; set; }
         public string[] ColumnsToDownload
         {
             get { return new string[] { "UserId", "Username", "PasswordHash", "PasswordSalt" }; }
