@@ -16,7 +16,7 @@ public class ICMPHelper
 
         // A raw ICMP socket, IPv4 only. ipAddress must be a literal address, because
         // IPAddress.Parse does not resolve names.
-        Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Raw, (ProtocolType)System.Net.Sockets.ProtocolType.Icmp);
+        Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
 
 
         IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(ipAddress), 0);
@@ -38,9 +38,7 @@ public class ICMPHelper
         int icmpPacketSize = icmpPacket.MessageSize + 4;
 
         // The checksum is computed while the Checksum field is still 0, as ICMP requires.
-        UInt16 icmpChecksum = icmpPacket.getChecksum();
-
-        icmpPacket.Checksum = icmpChecksum;
+        icmpPacket.Checksum = icmpPacket.getChecksum();
 
         socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, timeoutMilliseconds);//timeout
 
@@ -116,20 +114,20 @@ internal class ICMP
     /// </summary>
     public UInt16 getChecksum()
     {
-        UInt32 chcksm = 0;
+        UInt32 checksum = 0;
         byte[] data = getBytes();
         int packetsize = MessageSize + 8;
         int index = 0;
 
         while (index < packetsize)
         {
-            chcksm += Convert.ToUInt32(BitConverter.ToUInt16(data, index));
+            checksum += BitConverter.ToUInt16(data, index);
             index += 2;
         }
 
-        chcksm = (chcksm >> 16) + (chcksm & 0xffff);
-        chcksm += (chcksm >> 16);
+        checksum = (checksum >> 16) + (checksum & 0xffff);
+        checksum += (checksum >> 16);
 
-        return (UInt16)(~chcksm);
+        return (UInt16)(~checksum);
     }
 }

@@ -60,7 +60,7 @@ namespace MobileCommon.Network
         public ATModem(SerialPort serialPort)
         {
             sp = serialPort;
-            // Both handlers are attached here; GSMInit, Dial, Answer and SendAysyncCommand detach
+            // Both handlers are attached here; GSMInit, Dial, Answer and SendAsyncCommand detach
             // sp_DataReceived before adding it again, so it is attached once and one line of data
             // raises the events once.
             sp.PinChanged += new SerialPinChangedEventHandler(sp_PinChanged);
@@ -116,7 +116,7 @@ namespace MobileCommon.Network
             sp.DataReceived -= new SerialDataReceivedEventHandler(sp_DataReceived);
             sp.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
             // False when the port could not be opened or written.
-            return SendAysyncCommand("ATDT " + phoneNumber) != null;
+            return SendAsyncCommand("ATDT " + phoneNumber) != null;
         }
 
         void sp_DataReceived(object sender, SerialDataReceivedEventArgs e)
@@ -127,7 +127,7 @@ namespace MobileCommon.Network
             // for the next SendCommand to discard; nor while SendCommand reads its reply.
             if (ATStatus != null && !commandPending)
             {
-                string ss = "";
+                string received = "";
 
                 // read what we have
                 try
@@ -136,7 +136,7 @@ namespace MobileCommon.Network
                     sp.Read(buffer, 0, 4096);
                     // Decodes the whole 4096-byte buffer, not only the bytes read, so the string
                     // carries trailing NUL characters.
-                    ss = Encoding.ASCII.GetString(buffer, 0, buffer.Length);
+                    received = Encoding.ASCII.GetString(buffer, 0, buffer.Length);
 
                 }
                 catch { }
@@ -144,11 +144,11 @@ namespace MobileCommon.Network
 
                 // Checked in this order, so a chunk with several result codes reports only the
                 // first match, e.g. CONNECT wins over ERROR.
-                if (ss.Contains("CONNECT"))
+                if (received.Contains("CONNECT"))
                 {
                     ATStatus(this, new ATStatusArgs("CONNECTED"));
                 }
-                else if (ss.Contains("CRING: VOICE"))
+                else if (received.Contains("CRING: VOICE"))
                 {
                     this.IsRinging = !this.IsRinging;
                     if (Ringing != null)
@@ -159,7 +159,7 @@ namespace MobileCommon.Network
 
                     ATStatus(this, new ATStatusArgs("VOICE RINGING"));
                 }
-                else if (IsRinging && ss.Contains("OK")) // VOICE
+                else if (IsRinging && received.Contains("OK")) // VOICE
                 {
                     this.IsRinging = !this.IsRinging;
                     if (Ringing != null)
@@ -171,29 +171,29 @@ namespace MobileCommon.Network
 
                     ATStatus(this, new ATStatusArgs("VOICE ANSWERED"));
                 }
-                else if (ss.Contains("NO CARRIER"))
+                else if (received.Contains("NO CARRIER"))
                 {
                     ATStatus(this, new ATStatusArgs("NO CARRIER"));
                 }
-                else if (ss.Contains("BUSY"))
+                else if (received.Contains("BUSY"))
                 {
                     ATStatus(this, new ATStatusArgs("BUSY"));
                 }
-                else if (ss.Contains("NO ANSWER"))
+                else if (received.Contains("NO ANSWER"))
                 {
                     ATStatus(this, new ATStatusArgs("NO ANSWER"));
                 }
-                else if (ss.Contains("ERROR"))
+                else if (received.Contains("ERROR"))
                 {
 
                     ATStatus(this, new ATStatusArgs("ERROR"));
 
                 }
-                else if (ss.Contains("NO DIALTONE"))
+                else if (received.Contains("NO DIALTONE"))
                 {
                     ATStatus(this, new ATStatusArgs("NO DIAL TONE"));
                 }
-                else if (ss.Contains("+COPS"))
+                else if (received.Contains("+COPS"))
                 {
                     ATStatus(this, new ATStatusArgs("Searching Network..."));
                 }
@@ -358,7 +358,7 @@ namespace MobileCommon.Network
         /// <summary>
         /// Returns null when the port could not be opened or written.
         /// </summary>
-        public string SendAysyncCommand(string command)
+        public string SendAsyncCommand(string command)
         {
             sp.DataReceived -= new SerialDataReceivedEventHandler(sp_DataReceived);
             sp.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
@@ -387,18 +387,18 @@ namespace MobileCommon.Network
         public static string GetPortName(string port)
         {
             string[] ports = SerialPort.GetPortNames();
-            string portForm = "";
+            string portName = "";
 
             foreach (string p in ports )
             {
                 if (p.Contains(port))
                 {
-                    portForm = p;
+                    portName = p;
                     break;
                 }
             }
 
-            return portForm;
+            return portName;
         }
     }
 }

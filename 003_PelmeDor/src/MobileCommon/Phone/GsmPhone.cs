@@ -188,8 +188,8 @@ namespace MobileCommon.Phone
             try
             {
                 byte[] serialBuffer = new byte[4096];
-                int digits = sp.Read(serialBuffer, 0, 4096);
-                output = Encoding.ASCII.GetString(serialBuffer, 0, digits);
+                int bytesRead = sp.Read(serialBuffer, 0, 4096);
+                output = Encoding.ASCII.GetString(serialBuffer, 0, bytesRead);
             }
             catch { }
             return output;

@@ -425,8 +425,7 @@ namespace Oxbow.Tools
 			// Only CRLF and LFCR pairs become <br>; the log text itself is not HTML-encoded.
 			string sFormattedLog = strLastLog.Replace("\r\n", "<br>").Replace("\n\r", "<br>");
 
-			string sLogFileHTML = string.Format(sLogFileAsAHtmlPage, sFormattedLog);
-			return sLogFileHTML;
+			return string.Format(sLogFileAsAHtmlPage, sFormattedLog);
 		}
 
 		public static string ReadLastNonEmptyLogFile(out string LastLogFilePathName, out bool WarnOfExcessiveLogSize)
@@ -440,7 +439,7 @@ namespace Oxbow.Tools
 				while (!string.IsNullOrEmpty(LastLogFilePathName) && string.IsNullOrEmpty(sEmailBody.ToString())) //If the file is empty its not any good to us at all worth deleting and carrying on
 				{
 					FileInfo oFileInfo = new FileInfo(LastLogFilePathName);
-					using (StreamReader stremReader = new StreamReader(LastLogFilePathName))
+					using (StreamReader streamReader = new StreamReader(LastLogFilePathName))
 					{
 						string strLogContent;
 						//Read the file from the bottom up to as much as the 'Max Upload Size' will allow.
@@ -448,15 +447,15 @@ namespace Oxbow.Tools
 						// Negative when the file is shorter than MAX_LOG_UPLOAD_SIZE; it is only
 						// used when at least one full block exists.
 						int cbStartPoint = (int)oFileInfo.Length - MAX_LOG_UPLOAD_SIZE;
-						// Integer division already floors, e.g. 100000 / 40960 = 2 blocks.
-						int blocksRequired = (int)Math.Floor((double)(oFileInfo.Length / MAX_LOG_UPLOAD_SIZE));
-						int cbLogFileNameAnonymityMarkerIndex;
+						// Integer division floors, e.g. 100000 / 40960 = 2 blocks.
+						int blocksRequired = (int)(oFileInfo.Length / MAX_LOG_UPLOAD_SIZE);
+						int tailStartIndex;
 
 						if (blocksRequired >= 1)
 						{
 							//Read to the last block boundrary
-							int transferToReadInto = (int)oFileInfo.Length - (blocksRequired * MAX_LOG_UPLOAD_SIZE);
-							stremReader.ReadBlock(cbBufferToReadInto, 0, transferToReadInto);
+							int firstBlockLength = (int)oFileInfo.Length - (blocksRequired * MAX_LOG_UPLOAD_SIZE);
+							streamReader.ReadBlock(cbBufferToReadInto, 0, firstBlockLength);
 							
 							//Read to the end of the file...
 							while (blocksRequired > 0)
@@ -464,21 +463,21 @@ namespace Oxbow.Tools
 								// Each block overwrites the buffer, so only the final 40960 chars
 								// remain in it; lengths are bytes while reads count chars, so
 								// multibyte text shifts the boundary.
-								stremReader.ReadBlock(cbBufferToReadInto, 0, MAX_LOG_UPLOAD_SIZE);
+								streamReader.ReadBlock(cbBufferToReadInto, 0, MAX_LOG_UPLOAD_SIZE);
 								blocksRequired--;
 							}
-							cbLogFileNameAnonymityMarkerIndex = cbStartPoint;
+							tailStartIndex = cbStartPoint;
 						}
 						else
 						{
-							cbLogFileNameAnonymityMarkerIndex = 0;
-							stremReader.ReadBlock(cbBufferToReadInto, 0, (int)oFileInfo.Length);
+							tailStartIndex = 0;
+							streamReader.ReadBlock(cbBufferToReadInto, 0, (int)oFileInfo.Length);
 						}
 
-						stremReader.Close();
+						streamReader.Close();
 						// The marker is the offset where the tail starts; a short file leaves
 						// unused buffer slots as '\0' chars, which are stripped later.
-						strLogContent = string.Format("LOG TAIL STARTS AT ({0})={1}", cbLogFileNameAnonymityMarkerIndex, new string(cbBufferToReadInto));
+						strLogContent = string.Format("LOG TAIL STARTS AT ({0})={1}", tailStartIndex, new string(cbBufferToReadInto));
 
 						// This string always holds the fixed header text, so this branch is never
 						// taken.
@@ -498,12 +497,12 @@ namespace Oxbow.Tools
 			{
 				LastLogFilePathName = "";
 			}
-			string _Final = sEmailBody.ToString();
+			string logText = sEmailBody.ToString();
 
 			// Remove non-printing control characters from the log text, keeping its line breaks.
-			_Final = Regex.Replace(_Final, @"[\x00-\x09\x0B\x0C\x0E-\x1F\x7F]", "");
+			logText = Regex.Replace(logText, @"[\x00-\x09\x0B\x0C\x0E-\x1F\x7F]", "");
 
-			return _Final;
+			return logText;
 		}
 
 		/// <summary>

@@ -117,10 +117,7 @@ namespace MobileCommon.Network.WindowsCE
                 string[] values = regKey.GetValue(location) as string[];
 
                 // A null result is still added, so callers must skip null entries.
-                CEDialingLocation resultObject = Create(location, values);
-
-                //Add to collection
-                resultList.Add(resultObject);
+                resultList.Add(Create(location, values));
             }
             regKey.Close();
             return resultList;
@@ -139,31 +136,31 @@ namespace MobileCommon.Network.WindowsCE
             if (values == null || values.Length < 5)
                 return null;
 
-            var settings = new CEDialingLocation();
+            var location = new CEDialingLocation();
 
-            settings.RegistryValueName = registryValueName;
-            settings.LocationName = values[0];
-            settings.LocalDialingPattern = values[1];
-            settings.LongDistanceDialingPattern = values[2];
-            settings.InternationalDialingPattern = values[3];
-            settings.LocalAreaCode = values[4];
+            location.RegistryValueName = registryValueName;
+            location.LocationName = values[0];
+            location.LocalDialingPattern = values[1];
+            location.LongDistanceDialingPattern = values[2];
+            location.InternationalDialingPattern = values[3];
+            location.LocalAreaCode = values[4];
             
             // ---
             // Value5-7 are for different builds of CE, the first ones that we tested had aditional 3 members
             // not sure what that is about.
             if (values.Length > 7) //Set only when we have 8 items
             {
-                settings.Value5 = values[5];
-                settings.Value6 = values[6];
-                settings.Value7 = values[7];
+                location.Value5 = values[5];
+                location.Value6 = values[6];
+                location.Value7 = values[7];
             } else //Set all null when we have less than 8
             {
-                settings.Value5 = null;
-                settings.Value6 = null;
-                settings.Value7 = null;
+                location.Value5 = null;
+                location.Value6 = null;
+                location.Value7 = null;
             }
 
-            return settings;
+            return location;
         }
     }
 }
