@@ -71,7 +71,7 @@ namespace PelmeDor.Mobile.Common
                 /* Offset to get to the "Transmit Timestamp" field (time at which the reply 
                         * departed the server for the client, in 64-bit timestamp format."
                         Get the seconds part */
-                ulong intPart = (ulong)BitConverter.ToUInt32(new byte[] { returnBuffer[35], returnBuffer[34], returnBuffer[33], returnBuffer[32] }, 0);
+                ulong intPart = BitConverter.ToUInt32(new byte[] { returnBuffer[35], returnBuffer[34], returnBuffer[33], returnBuffer[32] }, 0);
 
                 //Return a DateTime
                 return new DateTime(1900, 1, 1).AddSeconds(intPart);

@@ -50,7 +50,7 @@ namespace PelmeDor.Mobile.Common
                 TimeZoneInformation tzInfo = new TimeZoneInformation();
                 TimeZoneState timeZoneState = DateTimeHelper.GetTimeZoneInformation(ref tzInfo);
 
-                if (ntpTime.HasValue && ntpTime.HasValue)
+                if (ntpTime.HasValue)
                 {
                     switch (timeZoneState)
                     {

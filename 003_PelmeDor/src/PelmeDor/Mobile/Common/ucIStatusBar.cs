@@ -119,7 +119,7 @@ namespace PelmeDor.Mobile.Common
                 ApplicationProgress.ProgressingTask = e.StatusMessage;
                 lblTask.Text = ApplicationProgress.ProgressingTask;
                 // Initialise the progress bar
-                if ((e.ProgressBarMax != null) && (e.ProgressBarMax != null))
+                if (e.ProgressBarMax != null)
                 {
                     // dont allow Zero progress values or progress will not be shown
                     if (e.ProgressBarMax.Value <= 0)
@@ -284,7 +284,7 @@ namespace PelmeDor.Mobile.Common
                         }
                         else
                         {
-                            lblSend.Text = string.Format("{0}", ApplicationContext.Context.PendingCount.ToString());
+                            lblSend.Text = ApplicationContext.Context.PendingCount.ToString();
                         }
                         // See if we have a current connection
                         if (ApplicationContext.Connected)

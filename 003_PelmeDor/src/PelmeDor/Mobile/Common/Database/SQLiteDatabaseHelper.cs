@@ -507,14 +507,13 @@ namespace PelmeDor.Mobile.Common.Database
         /// <param name="dbReport">The result rows of the integrity check, separated by '|'</param>
 		public static bool VerifyDatabaseOk(out string dbReport)
         {
-			bool isDatabaseOk = true;
             string sep = "|";
 			string curSep = "";
 			dbReport = "";
 
 			using (SQLiteCommand cmd = new SQLiteCommand(GetConnection()))
 			{
-				cmd.CommandText = string.Format("PRAGMA integrity_check;");
+				cmd.CommandText = "PRAGMA integrity_check;";
 				using (SQLiteDataReader dataReader = cmd.ExecuteReader())
 				{
 					while (dataReader.Read())
@@ -526,8 +525,7 @@ namespace PelmeDor.Mobile.Common.Database
 					}
 				}
 			}
-			isDatabaseOk = dbReport == "ok";
-			return isDatabaseOk;
+			return dbReport == "ok";
         }
 
 		/// <summary>
@@ -562,9 +560,9 @@ namespace PelmeDor.Mobile.Common.Database
 				using (FileStream fs = File.OpenWrite(CMD_DELETE_DATABASE))
 				{
 					string timestamp_Text = DateTime.Now.ToString();
-					byte[] anonymous = System.Text.Encoding.ASCII.GetBytes(timestamp_Text);
+					byte[] timestampBytes = System.Text.Encoding.ASCII.GetBytes(timestamp_Text);
 					// ASCII gives one byte per char, so the string length equals the byte count.
-					fs.Write(anonymous, 0, timestamp_Text.Length);
+					fs.Write(timestampBytes, 0, timestamp_Text.Length);
 					fs.Flush();
 					fs.Close();
 				}
@@ -575,10 +573,10 @@ namespace PelmeDor.Mobile.Common.Database
 				t.Interval = RESET_DELAY_MILLISECONDS;
 				t.Tick += new EventHandler(DelayedReset_Tick);
                 t.Enabled = true;
-                Timer procDisplay = new Timer();
-                procDisplay.Interval = RESET_DELAY_PROGRESS_MILLISECONDS;
-                procDisplay.Tick += new EventHandler(DelayedResetUIUpdater_Tick);
-                procDisplay.Enabled = true;
+                Timer progressTimer = new Timer();
+                progressTimer.Interval = RESET_DELAY_PROGRESS_MILLISECONDS;
+                progressTimer.Tick += new EventHandler(DelayedResetUIUpdater_Tick);
+                progressTimer.Enabled = true;
                 
 			}
 		}

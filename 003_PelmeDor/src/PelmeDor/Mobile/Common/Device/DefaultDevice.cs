@@ -26,10 +26,10 @@ namespace PelmeDor.Mobile.Common.Device
             this.NetworkConnectionChange += new EventHandler(this.DefaultDevice_NetworkConnectionChange);
             this.PhoneStatusChanged += new EventHandler<MobileCommon.Phone.PhoneStatusChangedEventArgs>(this.DefaultDevice_PhoneStatusChanged);
             this.RfidStatus += new EventHandler<RfidArgs>(this.DefaultDevice_RfidStatus);
-            this.IncommingCall += new EventHandler(this.DefaultDevice_IncommingCall);
+            this.IncomingCall += new EventHandler(this.DefaultDevice_IncomingCall);
         }
 
-        private void DefaultDevice_IncommingCall(object sender, EventArgs e)
+        private void DefaultDevice_IncomingCall(object sender, EventArgs e)
         {
             throw new NotImplementedException();
         }
@@ -62,7 +62,7 @@ namespace PelmeDor.Mobile.Common.Device
             this.NetworkConnectionChange -= new EventHandler(this.DefaultDevice_NetworkConnectionChange);
             this.PhoneStatusChanged -= new EventHandler<MobileCommon.Phone.PhoneStatusChangedEventArgs>(this.DefaultDevice_PhoneStatusChanged);
             this.RfidStatus -= new EventHandler<RfidArgs>(this.DefaultDevice_RfidStatus);
-            this.IncommingCall -= new EventHandler(this.DefaultDevice_IncommingCall);
+            this.IncomingCall -= new EventHandler(this.DefaultDevice_IncomingCall);
         }
 
         public bool Initialise()
@@ -125,7 +125,7 @@ namespace PelmeDor.Mobile.Common.Device
 
         public event EventHandler<RfidArgs> RfidStatus;
 
-        public event EventHandler IncommingCall;
+        public event EventHandler IncomingCall;
 
         #region Phone
 

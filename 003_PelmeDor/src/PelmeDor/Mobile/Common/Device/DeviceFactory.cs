@@ -160,8 +160,8 @@ namespace PelmeDor.Mobile.Common.Device
                     }
                 case DeviceType.VATOP_VTGPS5046:
                     {
-                        Assembly assemblyWaveon = Assembly.LoadFrom(appPath + @"\VT-GPS5046.dll");
-                        return assemblyWaveon.GetType("PelmeDor.Mobile.VTGPS5046.VTGPS5046Class");
+                        Assembly assemblyVatop = Assembly.LoadFrom(appPath + @"\VT-GPS5046.dll");
+                        return assemblyVatop.GetType("PelmeDor.Mobile.VTGPS5046.VTGPS5046Class");
                     }
                 case DeviceType.CASIO_DTX30:
                     {

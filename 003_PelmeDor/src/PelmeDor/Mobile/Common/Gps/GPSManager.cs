@@ -10,7 +10,7 @@ namespace PelmeDor.Mobile.Common.Gps
         {
             get
             {
-                GpsData _tempGps = null;
+                GpsData validFix = null;
 
                 // Requires the current device to return a non-null GPS; the default device returns
                 // null, which makes this throw.
@@ -23,14 +23,13 @@ namespace PelmeDor.Mobile.Common.Gps
                     // while the live fix is earlier than 10:05, and null is returned from then on
                     // or when either fix is missing.
                     if (liveGpsdata.Timestamp <
-                        lastGpsData.Timestamp.AddMinutes(
-                            Convert.ToDouble(LastGPSFixValidMinutes)))
+                        lastGpsData.Timestamp.AddMinutes(LastGPSFixValidMinutes))
                     {
-                        _tempGps = lastGpsData;
+                        validFix = lastGpsData;
                     }
                 }
 
-                return _tempGps;
+                return validFix;
             }
         }
 

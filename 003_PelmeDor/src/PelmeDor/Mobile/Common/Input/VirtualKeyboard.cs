@@ -67,8 +67,8 @@ namespace PelmeDor.Mobile.Common.Input
             Button clickedButton = sender as Button;
             // The typed letter is the first character of the button's Name, not its Text, so a
             // letter key must keep a Name like "Q_Button"; the result is always upper case.
-            char b = clickedButton.Name[0];
-            ParentControl.Text += b;
+            char letter = clickedButton.Name[0];
+            ParentControl.Text += letter;
         }
 
         private void NUMERIC_Click(object sender, EventArgs e)
@@ -77,8 +77,8 @@ namespace PelmeDor.Mobile.Common.Input
 
             // The digit is the last character of the Name, e.g. "button7" gives '7'; this handler
             // suits only buttons whose Name ends in their digit.
-            char b = clickedButton.Name[clickedButton.Name.Length - 1];
-            ParentControl.Text += b;
+            char digit = clickedButton.Name[clickedButton.Name.Length - 1];
+            ParentControl.Text += digit;
         }
 
         private void BS_Button_Click(object sender, EventArgs e)

@@ -42,10 +42,10 @@ namespace PelmeDor.Mobile.Common.Screen
                 return;
 
             // figure our how much we should scale our dpi
-            float widthDpi = (float)((float)(ScaleHelper.DesignerWidthPx) / (float)(ScreenWidth) * ScaleHelper.DesignerHorizontalDpi);
+            float widthDpi = (float)ScaleHelper.DesignerWidthPx / ScreenWidth * ScaleHelper.DesignerHorizontalDpi;
             // Shrinking the screen raises the design DPI, e.g. 320x240 gives 640/320*96 = 192 and
             // 480/240*96 = 192.
-            float heightDpi = (float)((float)(ScaleHelper.DesignerHeightPx) / ScreenHeight * ScaleHelper.DesignerVerticalDpi);
+            float heightDpi = (float)ScaleHelper.DesignerHeightPx / ScreenHeight * ScaleHelper.DesignerVerticalDpi;
 
             // scale the form per the .NET algorithm
             container.SuspendLayout();

@@ -40,10 +40,10 @@ namespace PelmeDor.Mobile.Common.Screen
             Bitmap capture = new Bitmap(width, height);
 
             //Use graphics object to draw screen onto bitmap
-            Graphics g1 = Graphics.FromImage(capture);
+            Graphics graphics = Graphics.FromImage(capture);
 
             //Retrieve handle to device context of graphics object
-            IntPtr captureHDC = g1.GetHdc();
+            IntPtr captureHDC = graphics.GetHdc();
 
             //Copy screen device context to graphics device context
             BitBlt(captureHDC, 0, 0, capture.Width, capture.Height, screenHDC, 0, 0, 0xCC0020);
@@ -51,8 +51,8 @@ namespace PelmeDor.Mobile.Common.Screen
             // The screen DC must be released on every capture, or GDI handles leak. The bitmap HDC
             // must be released before the bitmap is saved.
             ReleaseDC(IntPtr.Zero, screenHDC); //Release screen device context
-            g1.ReleaseHdc(captureHDC); //Release bitmap device context
-            g1.Dispose(); //Dispose of screen capture graphics object
+            graphics.ReleaseHdc(captureHDC); //Release bitmap device context
+            graphics.Dispose(); //Dispose of screen capture graphics object
 
             //Save bitmap to file as JPEG
             capture.Save(fileName, ImageFormat.Jpeg);

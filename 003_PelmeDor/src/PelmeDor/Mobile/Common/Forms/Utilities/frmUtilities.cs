@@ -186,16 +186,16 @@ namespace PelmeDor.Mobile.Common.Forms.Utilities
 
         private void btnRecreateDatabase_Click(object sender, EventArgs e)
         {
-            // The argument is passed without a confirmation prompt in this form.
+            // True asks the user to confirm before the delete request is made.
             SQLiteDatabaseHelper.CreateDatabaseDeleteRequest(true);
         }
 
         private void btnViewLogs_Click(object sender, EventArgs e)
         {
             string path = Path.GetDirectoryName(Oxbow.Tools.TextLogger.LogPath);
-            using (frmLogViewer frmLogViewer = new frmLogViewer(path))
+            using (frmLogViewer logViewer = new frmLogViewer(path))
             {
-                frmLogViewer.ShowDialog();
+                logViewer.ShowDialog();
             }
         }
 

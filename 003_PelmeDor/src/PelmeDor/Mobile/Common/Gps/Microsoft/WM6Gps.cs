@@ -109,8 +109,8 @@ namespace PelmeDor.Mobile.Common.Gps.Microsoft
                     }
                     position = (GPS_POSITION)Marshal.PtrToStructure(buffer, typeof(GPS_POSITION));
 
-                    int fix = GPS_VALID_UTC_TIME | GPS_VALID_LATITUDE | GPS_VALID_LONGITUDE;
-                    if ((position.dwValidFields & fix) != fix)
+                    int requiredFields = GPS_VALID_UTC_TIME | GPS_VALID_LATITUDE | GPS_VALID_LONGITUDE;
+                    if ((position.dwValidFields & requiredFields) != requiredFields)
                     {
                         return null;
                     }
