@@ -394,6 +394,10 @@ namespace WasteAnalyser.Tests
                     TestHelpers.Click(keyboard, "clearButton");
                     Assert.Equal("", text.Text);
                     Assert.Equal(DialogResult.None, keyboard.DialogResult);
+                    TestHelpers.Click(keyboard, "SwitchModeButton");
+                    TestHelpers.Click(keyboard, "button7");
+                    TestHelpers.Click(keyboard, "button14");
+                    Assert.Equal("7.", text.Text);
                     TestHelpers.Click(keyboard, "doneButton");
                 }, () => result = PelmeDor.Mobile.Common.Input.VirtualKeyboard.ShowKeyboard(text, false, 0, 0, 240, 160));
                 Assert.Equal(DialogResult.OK, result);

@@ -488,6 +488,7 @@ namespace PelmeDor.Mobile.Common.Input
             this.button14.Size = new System.Drawing.Size(83, 50);
             this.button14.TabIndex = 60;
             this.button14.Text = ".";
+            this.button14.Click += new System.EventHandler(this.button14_Click);
             // 
             // button13
             // 
